@@ -1,0 +1,99 @@
+using Assets.Scripts.Controllers.UI.Common.Board;
+using Assets.Scripts.Helpers.Constants;
+using I2.Loc;
+using TMPro;
+using UnityEngine;
+
+namespace Assets.Scripts.Controllers.UI.Popup.CoinPopup
+{
+    /// <summary>
+    /// Popup stating how many coins are needed; closes when its board reports BoardClosed.
+    /// </summary>
+    public class RequireCoinPopupController : MonoBehaviour
+    {
+        public TextMeshProUGUI TextRequireCoinText;
+        public TextMeshProUGUI TextRequireCoinAmountText;
+        public BoardController BoardController;
+        public Transform Container;
+
+        private Luca _luca;
+        private bool _isActive;
+
+        #region Unity Methods
+        private void Awake()
+        {
+            _luca = Luca.Instance;
+
+            // The text is built once in Awake from the episode current at that time, so a later
+            // episode change does not update it.
+            TextRequireCoinText.text = string.Format(ScriptLocalization.Game_CoinAmount_Requirement, LucaConstants.TotalCoinAmountToPassEpisodeDict[_luca.MainMenuController.CurrentEpisodeType]);
+            // The amount text always uses the desert episode's requirement, whatever the current
+            // episode.
+            TextRequireCoinAmountText.text = LucaConstants.TotalCoinAmountToPassEpisodeDict[LucaDll.Helpers.Enums.EpisodeTypes.DesertEpisode].ToString();
+        }
+
+        /// <summary>
+        /// Subscribes on enable and unsubscribes on disable, so a hidden popup never handles board
+        /// closes.
+        /// </summary>
+        private void OnEnable()
+        {
+            ResetVariables();
+            RegisterEvents();
+        }
+
+        private void OnDisable()
+        {
+            UnregisterEvents();
+        }
+        #endregion
+
+        #region Methods
+        private void ResetVariables()
+        {
+            _isActive = false;
+
+            Container.gameObject.SetActive(true);
+        }
+
+        public void Show()
+        {
+            // Guards against a second Show while open; the flag resets in OnEnable.
+            if (_isActive)
+            {
+                return;
+            }
+
+            gameObject.SetActive(true);
+            _isActive = true;
+
+            BoardController.Show(true);
+        }
+
+        public void Hide()
+        {
+            // Container is re-activated by ResetVariables on the next enable.
+            Container.gameObject.SetActive(false);
+            gameObject.SetActive(false);
+            _isActive = false;
+        }
+        #endregion
+
+        #region Events
+        private void RegisterEvents()
+        {
+            BoardController.BoardClosed += BoardController_BoardClosed;
+        }
+
+        private void UnregisterEvents()
+        {
+            BoardController.BoardClosed -= BoardController_BoardClosed;
+        }
+
+        private void BoardController_BoardClosed()
+        {
+            Hide();
+        }
+        #endregion
+    }
+}

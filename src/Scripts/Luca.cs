@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Arche.Database;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Common;
 using Assets.Scripts.Controllers.Game;

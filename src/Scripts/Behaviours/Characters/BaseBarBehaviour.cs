@@ -1,7 +1,6 @@
 using System.Collections;
 using Assets.Scripts.Controllers.Common;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 namespace Assets.Scripts.Behaviours.Characters

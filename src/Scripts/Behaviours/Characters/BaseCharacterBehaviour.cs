@@ -11,10 +11,7 @@ using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Particle;
 using Assets.Scripts.Helpers.Visual;
 using Assets.Scripts.Models.Game.Collidable;
-using LucaDll.Artwork.Enums;
-using LucaDll.Gameplay.Enums;
 using LucaDll.Helpers.Enums;
-using LucaDll.Model;
 using UnityEngine;
 
 namespace Assets.Scripts.Behaviours.Characters

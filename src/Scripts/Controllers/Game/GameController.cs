@@ -4,7 +4,6 @@ using Assets.Scripts.Behaviours.Characters;
 using Assets.Scripts.Behaviours.Characters.Abilities.Action;
 using Assets.Scripts.Behaviours.Characters.LucaCharacter;
 using Assets.Scripts.Behaviours.Characters.LucaParticleBehaviour;
-using Assets.Scripts.Behaviours.Trail2;
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Camera;
 using Assets.Scripts.Controllers.Common;
@@ -16,22 +15,17 @@ using Assets.Scripts.Models.Character;
 using Assets.Scripts.Models.Level;
 using Assets.Scripts.Models.User;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Luca.ExtensionMethods;
 using LucaDll.Hero;
 using Rewired.ComponentControls;
-using SimpleEventBus.Disposables;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DG.Tweening;
 using LucaDll.Helpers.Enums;
-using SimpleEventBus.Events;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Video;
-using Luca;
 
 namespace Assets.Scripts.Controllers.Game
 {
@@ -44,7 +38,7 @@ namespace Assets.Scripts.Controllers.Game
         /// so setting it to AfterGame from anywhere unloads the current level.
         /// </summary>
         public static GameStates CurrentGameState;
-        public Camera GameCamera;
+        public UnityEngine.Camera GameCamera;
         public CharacterCameraController CharacterCameraController;
         public BaseCharacterSpawn CharacterSpawn;
         public ParticleSpawnController ParticleSpawnController;
@@ -63,7 +57,7 @@ namespace Assets.Scripts.Controllers.Game
         #endregion
 
         #region PrivateValues
-        private Luca.Luca _luca;
+        private Luca _luca;
         private LoadingController _loadingController;
         private Coroutine _gameCycleCoroutine;
 
@@ -110,7 +104,7 @@ namespace Assets.Scripts.Controllers.Game
                     {
                         // While look-around is active the analog stick is shown with both axes,
                         // whatever control scheme is chosen.
-                        RefreshGameControlsState(Luca.Luca.Instance.UserData.CurrentControlScheme, b);
+                        RefreshGameControlsState(Luca.Instance.UserData.CurrentControlScheme, b);
                     };
                     CharacterSetEvent?.Invoke(value);
                 }
@@ -141,13 +135,13 @@ namespace Assets.Scripts.Controllers.Game
         /// </summary>
         private void Awake()
         {
-            _luca = Luca.Luca.Instance;
+            _luca = Luca.Instance;
             _loadingController = LoadingController.Instance;
-            Luca.Luca.Instance.UserData.ControlsChanged += scheme =>
+            Luca.Instance.UserData.ControlsChanged += scheme =>
             {
                 RefreshGameControlsState(scheme, false);
             };
-            RefreshGameControlsState(Luca.Luca.Instance.UserData.CurrentControlScheme, false);
+            RefreshGameControlsState(Luca.Instance.UserData.CurrentControlScheme, false);
         }
 
         private void OnEnable()

@@ -25,7 +25,7 @@ namespace Assets.Scripts.Controllers.LevelSelect
 
         public void OnMainMenuButtonClicked()
         {
-            _luca.WindowController.OpenWindowWithParallax(MainWindows.MainMenu, WindowParallaxDirections.Left);
+            _luca.WindowController.OpenWindowWithParallax(ParallaxWindows.MainMenu, WindowParallaxDirections.Left);
         }
         
         public void RegisterLevelPinItem(LevelPinItem levelPinItem)

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Assets.Scripts.Controllers.Common;
-using Assets.Scripts.Models.Loading;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;

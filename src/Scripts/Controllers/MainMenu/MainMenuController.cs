@@ -15,7 +15,7 @@ namespace Assets.Scripts.Controllers.MainMenu
         
         public EpisodeGoldIndicatorController EpisodeGoldIndicator;
 
-        public Animator LucaAnimatorController;
+        public UnityEngine.Animator LucaAnimatorController;
 
         public Transform LevelPinsTransform;
 

@@ -2,6 +2,7 @@ using Assets.Scripts.Behaviours.Characters;
 using Assets.Scripts.Behaviours.Characters.Abilities;
 using UnityEngine;
 using UnityEngine.UI;
+using LucaCharacter = Assets.Scripts.Behaviours.Characters.LucaCharacter;
 
 namespace Assets.Scripts.Controllers.UI
 {

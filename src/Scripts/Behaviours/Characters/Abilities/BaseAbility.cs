@@ -4,7 +4,6 @@ using Assets.Scripts.Behaviours.Characters.LucaCharacter;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Input;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Assets.Scripts.Behaviours.Characters.Abilities
 {

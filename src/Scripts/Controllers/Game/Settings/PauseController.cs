@@ -4,7 +4,6 @@ using Assets.Scripts.Controllers.Common;
 using Assets.Scripts.Controllers.Loading;
 using Assets.Scripts.Controllers.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
-using DG.Tweening;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
@@ -25,7 +24,7 @@ namespace Assets.Scripts.Controllers.Game.Settings
         #endregion
 
         #region PrivateValues
-        private Luca.Luca _luca;
+        private Luca _luca;
         private LoadingController _loadingController;
 
         private SkeletonGraphic _animator;
@@ -36,7 +35,7 @@ namespace Assets.Scripts.Controllers.Game.Settings
         protected override void Awake()
         {
             base.Awake();
-            _luca = Luca.Luca.Instance;
+            _luca = Luca.Instance;
             _loadingController = LoadingController.Instance;
             _animator = GetComponentInChildren<SkeletonGraphic>();
             gameObject.SetActive(false);
@@ -227,12 +226,12 @@ namespace Assets.Scripts.Controllers.Game.Settings
             if (SoundSlider)
             {
                 SoundSlider.value = AudioController.Instance.GetVoiceVolume(VoiceTypes.Effect);
-                AudioController.Instance.EffectStatus = AudioController.Instance.GetVoiceVolume(VoiceTypes.Effect) > 0.1f ? EffectStatus.Open : EffectStatus.Close;
+                AudioController.Instance.SetEffectStatus(AudioController.Instance.GetVoiceVolume(VoiceTypes.Effect) > 0.1f ? EffectStatus.On : EffectStatus.Off);
             }
             if (MusicSlider)
             {
                 MusicSlider.value = AudioController.Instance.GetVoiceVolume(VoiceTypes.Music);
-                AudioController.Instance.MusicStatus = AudioController.Instance.GetVoiceVolume(VoiceTypes.Music) > 0.1f ? MusicStatus.Open : MusicStatus.Close;
+                AudioController.Instance.SetMusicStatus(AudioController.Instance.GetVoiceVolume(VoiceTypes.Music) > 0.1f ? MusicStatus.On : MusicStatus.Off);
 
             }
         }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Controllers.Common;
 using Assets.Scripts.Models.User;
-using DG.Tweening;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -60,7 +59,7 @@ namespace Assets.Scripts.Controllers.Game.Settings
         {
             base.Awake();
             _animator = GetComponent<SkeletonGraphic>();
-            Luca.Luca.Instance.WindowController.WindowChanged += windows =>
+            Luca.Instance.WindowController.WindowChanged += windows =>
             {
                 // The panel is shown only while the Settings window is open and is hidden for
                 // every other window.
@@ -68,11 +67,11 @@ namespace Assets.Scripts.Controllers.Game.Settings
             };
             ButtonControlButton.onClick.AddListener(() =>
             {
-                Luca.Luca.Instance.UserData.CurrentControlScheme = ControlScheme.Button;
+                Luca.Instance.UserData.CurrentControlScheme = ControlScheme.Button;
             });
             AnalogControlButton.onClick.AddListener(() =>
             {
-                Luca.Luca.Instance.UserData.CurrentControlScheme = ControlScheme.Analog;
+                Luca.Instance.UserData.CurrentControlScheme = ControlScheme.Analog;
             });
 
             _controlOptions = new Dictionary<ControlScheme, ControlOptionButton>();
@@ -82,8 +81,8 @@ namespace Assets.Scripts.Controllers.Game.Settings
 
         private void Start()
         {
-            Luca.Luca.Instance.UserData.ControlsChanged += RefreshControlState;
-            RefreshControlState(Luca.Luca.Instance.UserData.CurrentControlScheme);
+            Luca.Instance.UserData.ControlsChanged += RefreshControlState;
+            RefreshControlState(Luca.Instance.UserData.CurrentControlScheme);
             Hide();
         }
 

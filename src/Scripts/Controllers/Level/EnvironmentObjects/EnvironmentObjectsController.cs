@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Helpers.Common;
-using Assets.Scripts.Helpers.Game.Collidable.Obstacle.Box;
 using Assets.Scripts.Models.Game.Collidable.Obstacle.Box;
 using Assets.Scripts.Models.Level.Coin;
 using UnityEngine;

@@ -27,12 +27,12 @@ namespace Assets.Scripts.Controllers.UI.Tutorial
             }
         }
 
-        private Animator _anim;
+        private UnityEngine.Animator _anim;
         private int _stage;
 
         private void Awake()
         {
-            _anim = GetComponent<Animator>();
+            _anim = GetComponent<UnityEngine.Animator>();
         }
 
         private void OnEnable()

@@ -5,7 +5,6 @@ using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Input;
 using LucaDll.Helpers.Enums;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.Events;
 using BaseAbility = Assets.Scripts.Behaviours.Characters.Abilities.BaseAbility;
 

@@ -5,7 +5,6 @@ using Assets.Scripts.Controllers.Common;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Input;
 using UnityEngine;
-using UnityEngine.Assertions;
 using BaseAbility = Assets.Scripts.Behaviours.Characters.Abilities.BaseAbility;
 
 namespace Assets.Scripts.Behaviours.Characters.Abilities.Action

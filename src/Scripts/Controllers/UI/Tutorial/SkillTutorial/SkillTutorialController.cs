@@ -6,6 +6,7 @@ using I2.Loc;
 using System;
 using TMPro;
 using UnityEngine;
+using LucaCharacter = Assets.Scripts.Behaviours.Characters.LucaCharacter;
 
 namespace Assets.Scripts.Controllers.UI.Tutorial.SkillTutorial
 {
@@ -22,13 +23,13 @@ namespace Assets.Scripts.Controllers.UI.Tutorial.SkillTutorial
         public SkillTutorialAnimators SkillTutorialAnimators = new SkillTutorialAnimators();
 
         private GameController _gameController;
-        private Animator _animator;
+        private UnityEngine.Animator _animator;
         private BoardController _board;
 
         private void Awake()
         {
             _gameController = Luca.Instance.GameController;
-            _animator = GetComponentInChildren<Animator>();
+            _animator = GetComponentInChildren<UnityEngine.Animator>();
 
             _board = GetComponent<BoardController>();
             // Subscribed once in Awake and never removed, so closing always restores the game UI.

@@ -3,9 +3,6 @@ using Assets.Arche.ArcheSpawnManager;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Game;
-using Assets.Scripts.Controllers.Pool;
-using Assets.Scripts.Helpers.Enums;
-using DG.Tweening;
 using LucaDll.Helpers.Enums;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -17,7 +14,7 @@ namespace Assets.Scripts.Models.Game.Collidable.Barrel
     /// runs out.
     /// </summary>
     [RequireComponent(typeof(Rigidbody2D))]
-    public class Barrel : ArcheSpawnItem
+    public class Barrel : ArcheSpawnItem, ICollidable
     {
         public float Speed;
         public float Acceleration;
@@ -88,6 +85,20 @@ namespace Assets.Scripts.Models.Game.Collidable.Barrel
             // The velocity eases toward the target rather than jumping. With Acceleration 10 and a
             // 0.02 s step, it changes by at most 0.2 per physics step.
             _rigidbody.velocity = Vector2.MoveTowards(_rigidbody.velocity, _direction.normalized * Speed, Acceleration * Time.fixedDeltaTime);
+        }
+
+        private void OnCollisionEnter2D(Collision2D collision2D)
+        {
+            // Touches outside the game cycle never kill, as with the other collidables.
+            if (GameController.CurrentGameState != GameStates.GameCycle)
+                return;
+
+            var collidable = collision2D.transform.GetComponent<ICollidable>();
+
+            if (collidable != null && collidable.ObjectType == ObjectTypes.Character)
+            {
+                KillCharacter();
+            }
         }
 
         public override void InstantiateItem()

@@ -1,5 +1,4 @@
 using Assets.Arche.ArcheSpawnManager;
-using Assets.Scripts.Controllers.Coin;
 using Assets.Scripts.Controllers.Game;
 using UnityEngine;
 

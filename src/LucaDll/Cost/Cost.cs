@@ -1,0 +1,7 @@
+namespace LucaDll.Cost
+{
+    public class Cost
+    {
+        public int Coin { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace LucaDll.Helpers.Enums
+{
+    public enum ObstacleTypes
+    {
+        Barrel
+    }
+}

@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Behaviours.Characters.Abilities
+{
+    public interface IConditionalAbility
+    {
+        bool CanPerform { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Controllers.Audio
+{
+    public enum EffectStatus
+    {
+        On,
+        Off
+    }
+}

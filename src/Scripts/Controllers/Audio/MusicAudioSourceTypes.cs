@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Controllers.Audio
+{
+    public enum MusicAudioSourceTypes
+    {
+        MainMenu,
+        InGameFrontAmbiance,
+        InGameBackAmbiance
+    }
+}

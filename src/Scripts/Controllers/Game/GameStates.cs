@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Controllers.Game
+{
+    public enum GameStates
+    {
+        BeforeGame,
+        GameCycle,
+        AfterGame
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Controllers.Game
+{
+    public enum MoveStatus
+    {
+        Immovable,
+        Roll
+    }
+}

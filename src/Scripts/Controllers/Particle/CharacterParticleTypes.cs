@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Controllers.Particle
+{
+    public enum CharacterParticleTypes
+    {
+    }
+}

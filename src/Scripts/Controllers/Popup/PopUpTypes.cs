@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Controllers.Popup
+{
+    public enum PopUpTypes
+    {
+        GeneralInfo,
+        Pause
+    }
+}

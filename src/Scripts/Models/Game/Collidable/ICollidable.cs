@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Models.Game.Collidable
+{
+    public interface ICollidable
+    {
+        ObjectTypes ObjectType { get; }
+    }
+}

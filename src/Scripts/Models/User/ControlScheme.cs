@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Models.User
+{
+    public enum ControlScheme
+    {
+        Analog,
+        Button
+    }
+}

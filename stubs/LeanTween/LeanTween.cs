@@ -7,8 +7,6 @@ using UnityEngine.UI;
 public enum LeanTweenType
 {
     linear,
-    easeInOutQuad,
-    easeInOutSine,
     easeInBack,
     easeOutBack,
     easeOutBounce
@@ -85,10 +83,6 @@ public class LTDescr
         const float back = 1.70158f;
         switch (_ease)
         {
-            case LeanTweenType.easeInOutQuad:
-                return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-            case LeanTweenType.easeInOutSine:
-                return -(MathF.Cos(MathF.PI * t) - 1f) / 2f;
             case LeanTweenType.easeInBack:
                 return t * t * ((back + 1f) * t - back);
             case LeanTweenType.easeOutBack:
@@ -203,18 +197,6 @@ public static class LeanTween
                 var position = gameObject.transform.localPosition;
                 position.y = from + (to - from) * t;
                 gameObject.transform.localPosition = position;
-            };
-        });
-
-    public static LTDescr moveX(GameObject gameObject, float to, float time) =>
-        Add(gameObject, time, () =>
-        {
-            var from = gameObject.transform.position.x;
-            return t =>
-            {
-                var position = gameObject.transform.position;
-                position.x = from + (to - from) * t;
-                gameObject.transform.position = position;
             };
         });
 

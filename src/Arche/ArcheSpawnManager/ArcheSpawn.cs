@@ -1,19 +1,17 @@
 using System.Collections.Generic;
-using Assets.Solrivan.SolrivanSpawnManager;
 using UnityEngine;
 
 namespace Assets.Arche.ArcheSpawnManager
 {
     /// <summary>
-    /// A pool of components made from prefabs under Container. A recycled item is kept inactive
-    /// and handed out again for the same item name.
+    /// A pool of items made from prefabs under Container. A recycled item is kept inactive and
+    /// handed out again for the same item name.
     /// </summary>
-    public class ArcheSpawn<T> : MonoBehaviour where T : Component
+    public class ArcheSpawn<T> : MonoBehaviour where T : ArcheSpawnItem
     {
         public Transform Container;
 
         private readonly List<T> _recycledItems = new List<T>();
-        private readonly Dictionary<T, string> _itemNames = new Dictionary<T, string>();
 
         /// <summary>
         /// A new item gets the name and index before its InstantiateItem runs. The item is handed
@@ -21,7 +19,7 @@ namespace Assets.Arche.ArcheSpawnManager
         /// </summary>
         public T GetItem(GameObject prefab, string itemName, int index, bool activate)
         {
-            var item = _recycledItems.Find(recycledItem => _itemNames[recycledItem] == itemName);
+            var item = _recycledItems.Find(recycledItem => recycledItem.ItemName == itemName);
             if (item != null)
             {
                 _recycledItems.Remove(item);
@@ -29,8 +27,7 @@ namespace Assets.Arche.ArcheSpawnManager
             else
             {
                 item = Instantiate(prefab, Container).GetComponent<T>();
-                _itemNames.Add(item, itemName);
-                InstantiateItem(item, index, itemName);
+                item.InstantiateItem(index, itemName);
             }
 
             item.gameObject.SetActive(activate);
@@ -41,22 +38,6 @@ namespace Assets.Arche.ArcheSpawnManager
         {
             item.gameObject.SetActive(false);
             _recycledItems.Add(item);
-        }
-
-        /// <summary>
-        /// The pool holds items of either spawn manager, e.g. barrels and characters.
-        /// </summary>
-        private static void InstantiateItem(T item, int index, string itemName)
-        {
-            switch (item)
-            {
-                case ArcheSpawnItem archeSpawnItem:
-                    archeSpawnItem.InstantiateItem(index, itemName);
-                    break;
-                case SolrivanSpawnItem solrivanSpawnItem:
-                    solrivanSpawnItem.InstantiateItem(index, itemName);
-                    break;
-            }
         }
     }
 }

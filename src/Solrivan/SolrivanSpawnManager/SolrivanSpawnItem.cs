@@ -1,26 +1,12 @@
-using UnityEngine;
+using Assets.Arche.ArcheSpawnManager;
 
 namespace Assets.Solrivan.SolrivanSpawnManager
 {
     /// <summary>
-    /// An object made by a spawn pool, known by the pool's item name and its index.
+    /// An object made by a spawn pool: the same item as the Arche pool's, so either pool can hold
+    /// it.
     /// </summary>
-    public abstract class SolrivanSpawnItem : MonoBehaviour
+    public abstract class SolrivanSpawnItem : ArcheSpawnItem
     {
-        public string ItemName { get; private set; }
-
-        public int Index { get; private set; }
-
-        /// <summary>
-        /// Stores the index and name first, so the item's own InstantiateItem can use them.
-        /// </summary>
-        public void InstantiateItem(int index, string itemName)
-        {
-            Index = index;
-            ItemName = itemName;
-            InstantiateItem();
-        }
-
-        public abstract void InstantiateItem();
     }
 }

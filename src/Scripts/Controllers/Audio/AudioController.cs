@@ -74,6 +74,15 @@ namespace Assets.Scripts.Controllers.Audio
         public void SetVoiceVolume(VoiceTypes voiceType, float volume)
         {
             PlayerPrefs.SetFloat(voiceType.ToString(), volume);
+            // The same rule as everywhere else: above 0.1 the channel is on.
+            if (voiceType == VoiceTypes.Effect)
+            {
+                SetEffectStatus(volume > 0.1f ? EffectStatus.On : EffectStatus.Off);
+            }
+            else
+            {
+                SetMusicStatus(volume > 0.1f ? MusicStatus.On : MusicStatus.Off);
+            }
 
             foreach (var requestedVolume in _requestedVolumes)
             {

@@ -25,16 +25,6 @@ namespace Assets.Scripts.Helpers.ChainableEventSystem
         private Coroutine _chainCoroutine;
         #endregion
 
-        #region Unity Functions
-
-        private void OnDisable()
-        {
-            // Deactivation stops the coroutine, so the queue is dropped with it instead of
-            // waiting forever.
-            Clear();
-        }
-        #endregion
-
         #region Custom Functions
 
         public void AddEvent(EventHolderChainer.ChainedEvent chainedEvent)

@@ -23,11 +23,20 @@ namespace Assets.Scripts.Models.User
         private int _lastPlayedLevelId;
         private int _maxAchievedLevelId;
 
+        private static Action<ControlScheme> _controlsChanged;
+
         #endregion
 
         #region Public Variables
 
-        public event Action<ControlScheme> ControlsChanged;
+        /// <summary>
+        /// Kept across instances: a progress reset replaces the instance, and its listeners stay.
+        /// </summary>
+        public event Action<ControlScheme> ControlsChanged
+        {
+            add => _controlsChanged += value;
+            remove => _controlsChanged -= value;
+        }
 
         /// <summary>
         /// Every change is saved and raises ControlsChanged.
@@ -144,7 +153,7 @@ namespace Assets.Scripts.Models.User
 
         private void FireControlsChanged(ControlScheme controlScheme)
         {
-            ControlsChanged?.Invoke(controlScheme);
+            _controlsChanged?.Invoke(controlScheme);
         }
 
         #endregion

@@ -1,0 +1,389 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Assets.Scripts.Behaviours.Characters;
+using Assets.Scripts.Behaviours.Characters.Abilities.Action;
+using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Level;
+using Assets.Scripts.Controllers.Loading;
+using Assets.Scripts.Models.Game.Collidable.Barrel;
+using Assets.Scripts.Models.Game.Collidable.Obstacle.Box;
+using Assets.Scripts.Models.Level.CheckPoint;
+using Assets.Scripts.Models.Level.Coin;
+using Assets.Scripts.Models.Level.LevelPart;
+using CodeStage.AntiCheat.ObscuredTypes;
+using Controllers.PopupNotification;
+using Example;
+using LucaDll.Helpers.Enums;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Ability = Assets.Scripts.Behaviours.Characters.LucaCharacter.CharacterAbilityTypes;
+using Object = UnityEngine.Object;
+
+namespace Luca.Tests
+{
+    public class LevelTests : GameTest
+    {
+        private readonly List<CharacterDeath> _deaths = new List<CharacterDeath>();
+
+        public LevelTests() => GameController.CharacterDeathCompleted += (character, death) => _deaths.Add(death);
+
+        /// <summary>Re-registers level 1 with extra objects added to the standard level.</summary>
+        private static void Level1(Action<LevelController> extra) => EngineLoop.RegisterScene("Level1", () => extra(GameScenes.BuildLevel(1)));
+
+        private static void CheckPoint(LevelController level, string name, int id, float x)
+        {
+            var checkpoint = GameScenes.Trigger(level.CheckPointController.gameObject, name, new Vector2(x, 5f), new Vector2(1f, 10f)).AddComponent<CheckPointItem>();
+            checkpoint.CheckpointId = id;
+            checkpoint.RespawnPoint = GameScenes.Child(checkpoint.gameObject, "Respawn").transform;
+            checkpoint.RespawnPoint.localPosition = new Vector3(0f, -4.4f, 0f);
+        }
+
+        private static void Hot(LevelController level, float fromX, float toX, float heat) =>
+            GameScenes.Trigger(level.gameObject, "HotRoof", new Vector2((fromX + toX) / 2f, 1f), new Vector2(toX - fromX, 2f)).AddComponent<HotSurface>().Heat = heat;
+
+        private static CoinItem Coin(int id) => Game.CurrentLevelController.EnvironmentObjectsController.GetComponentsInChildren<CoinItem>().Single(c => c.CoinId == id);
+
+        private static int LatestCheckpoint => ObscuredPrefs.GetInt("LatestCheckpoint");
+
+        private static bool Respawned() => !LoadingController.Instance.IsActive && Character.gameObject.activeSelf && Character.CanMove;
+
+        private void DieAndRespawn(CharacterDeath death)
+        {
+            Assert.True(EngineLoop.RunUntil(() => _deaths.Contains(death), 10f), $"no {death} death");
+            EngineLoop.SetAxis("Move", 0f);
+            Assert.True(EngineLoop.RunUntil(Respawned, 10f), "no respawn");
+        }
+
+        /// <summary>Sets the character's heat every physics step while it stands on it, as the game's hot roofs do.</summary>
+        private class HotSurface : MonoBehaviour
+        {
+            public float Heat;
+            private BaseCharacterBehaviour _character;
+
+            private void OnTriggerEnter2D(Collider2D other)
+            {
+                var character = other.GetComponent<BaseCharacterBehaviour>();
+                if (character) _character = character;
+            }
+
+            private void OnTriggerExit2D(Collider2D other)
+            {
+                if (other.GetComponent<BaseCharacterBehaviour>() == _character) _character = null;
+            }
+
+            private void FixedUpdate()
+            {
+                if (_character) _character.Hot = Heat;
+            }
+        }
+
+        [Fact]
+        public void LevelStartsAtCheckpointOneWithTheViewKeptBetweenTheCameraBounds()
+        {
+            // The floor of the view rises to -2 at the start and falls to -10 past x 14, where the ceiling drops to 5.
+            Level1(level =>
+            {
+                level.CameraBounds.YBoundCurve = new AnimationCurve(new Keyframe(0f, -2f), new Keyframe(0.2f, -2f), new Keyframe(0.3f, -10f), new Keyframe(1f, -10f));
+                level.UpperCameraBounds.YBoundCurve = new AnimationCurve(new Keyframe(0f, 14f), new Keyframe(0.2f, 14f), new Keyframe(0.3f, 5f), new Keyframe(1f, 5f));
+            });
+            Boot();
+            PlayLevel(1);
+            var camera = Game.GameCamera.transform;
+            Assert.Equal(1, Game.CurrentLevelController.CheckPointController.GetAprropriateCheckpointItem().CheckpointId);
+            Assert.Equal(0f, Character.transform.position.x, 3);
+            Assert.Equal(2f, camera.position.x, 1);
+            Assert.Equal(-2f, camera.position.y - Game.GameCamera.orthographicSize, 3);
+
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(RunTo(20f));
+            EngineLoop.SetAxis("Move", 0f);
+            EngineLoop.Run(1f);
+            Assert.Equal(Character.transform.position.x + 2f, camera.position.x, 1);
+            Assert.Equal(5f, camera.position.y + Game.GameCamera.orthographicSize, 3);
+        }
+
+        [Fact]
+        public void DiePointRespawnsAtTheLatestCheckpointWithCoinsAndBoxesAsThatCheckpointFoundThem()
+        {
+            Level1(level =>
+            {
+                var box = GameScenes.Child(level.EnvironmentObjectsController.gameObject, "Box");
+                box.transform.position = new Vector3(15f, 8f, 0f);
+                box.AddComponent<Rigidbody2D>().gravityScale = 0f;
+                box.AddComponent<BoxCollider2D>();
+                box.AddComponent<BaseBoxObstacleItem>();
+            });
+            Boot();
+            PlayLevel(1);
+            var box = Object.FindObjectOfType<BaseBoxObstacleItem>().transform;
+            box.position = new Vector3(16f, 8f, 0f);
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(RunTo(13f));
+            Assert.Equal("5/150", Game.CoinAmountText.text);
+            Assert.False(Coin(1).GetComponent<Collider2D>().enabled);
+            Assert.Equal(0.4f, Coin(1).SpriteRendererCoin.color.a, 3);
+
+            Assert.True(RunTo(27f));
+            Assert.Equal("7/150", Game.CoinAmountText.text);
+            box.position = new Vector3(40f, 8f, 0f);
+            DieAndRespawn(CharacterDeath.None);
+
+            Assert.Equal(20f, Character.transform.position.x, 1);
+            Assert.Equal("5/150", Game.CoinAmountText.text);
+            Assert.True(Coin(6).IsActive && Coin(7).GetComponent<Collider2D>().enabled);
+            Assert.Equal(1f, Coin(7).SpriteRendererCoin.color.a, 3);
+            Assert.False(Coin(5).IsActive);
+            Assert.Equal(16f, box.position.x, 3);
+        }
+
+        [Fact]
+        public void CheckpointIsSavedAndTheFinalOneFinishesTheLevelUnlockingTheNext()
+        {
+            Boot();
+            PlayLevel(1);
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(RunTo(21f));
+            Assert.Equal(2, LatestCheckpoint);
+            Assert.True(RunTo(GameScenes.DiePointX - 2.5f));
+            Press("Jump");
+            Assert.True(EngineLoop.RunUntil(() => GameController.CurrentGameState != GameStates.GameCycle, 10f), "the final checkpoint did not finish the level");
+            EngineLoop.SetAxis("Move", 0f);
+            Assert.Equal(1, Luca.UserData.MaxAchievedLevelId);
+            Assert.Equal(7, Luca.UserData.GetLevelCoinAmount(1));
+            Assert.True(EngineLoop.RunUntil(() => GameController.CurrentGameState == GameStates.GameCycle && Game.CurrentLevelController && Game.CurrentLevelController.LevelId == 2, 20f), "level 2 never started");
+            Assert.Empty(EngineLoop.Exceptions);
+
+            EngineLoop.Reset();
+            EngineLoop.PrefsFolder = PrefsFolder;
+            GameScenes.Register();
+            Boot();
+            Assert.True(GameObject.Find("LevelPinItem-2").GetComponent<Button>().enabled);
+            Assert.False(GameObject.Find("LevelPinItem-3").GetComponent<Button>().enabled);
+            Assert.Equal("7/150", GameObject.Find("LevelPinItem-1").GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+        }
+
+        [Fact]
+        public void HeatKillsWhenHotnessIsFullAndRespawnsAtTheLatestCheckpoint()
+        {
+            Level1(level => Hot(level, 22f, 28f, 2f));
+            Boot();
+            PlayLevel(1);
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(RunTo(23f));
+            EngineLoop.SetAxis("Move", 0f);
+            Assert.True(EngineLoop.RunUntil(() => Character.Hotness > 0.5f, 1f), "the roof does not heat");
+            Assert.Empty(_deaths);
+            DieAndRespawn(CharacterDeath.Heat);
+            Assert.Equal(20f, Character.transform.position.x, 1);
+            Assert.Equal(0f, Character.Hotness);
+        }
+
+        [Fact]
+        public void BarrelRollingIntoTheCharacterKillsItAndItRespawnsAtTheLatestCheckpoint()
+        {
+            Level1(level =>
+            {
+                var spawn = GameScenes.Add<BarrelSpawn>(level.gameObject, "BarrelSpawn");
+                spawn.transform.position = new Vector3(14f, 0.5f, 0f);
+                spawn.Container = spawn.transform;
+                spawn.Rate = 0.5f;
+                spawn.BarrelPrefab = EngineLoop.Prefab("Barrel");
+                spawn.BarrelPrefab.AddComponent<Rigidbody2D>();
+                spawn.BarrelPrefab.AddComponent<CircleCollider2D>();
+                var barrel = spawn.BarrelPrefab.AddComponent<Barrel>();
+                barrel.Speed = 4f;
+                barrel.Acceleration = 20f;
+                barrel.Lifetime = 2f;
+            });
+            var diedAt = float.NaN;
+            GameController.CharacterDeathStarted += (character, death) => diedAt = character.transform.position.x;
+            Boot();
+            PlayLevel(1);
+            EngineLoop.SetAxis("Move", 1f);
+            DieAndRespawn(CharacterDeath.Barrel);
+            Assert.InRange(diedAt, 2f, 13f);
+            Assert.Equal(0f, Character.transform.position.x, 1);
+        }
+
+        [Fact]
+        public void PauseStopsTimeUnderThePauseBoardAndContinueResumes()
+        {
+            Boot();
+            PlayLevel(1);
+            var pause = Luca.CommonUIController.PauseController.gameObject;
+            EngineLoop.SetAxis("Move", 1f);
+            EngineLoop.Run(0.2f);
+            GameScenes.Click("PauseButton");
+            EngineLoop.Run(1f);
+            var x = Character.transform.position.x;
+            EngineLoop.Run(1f);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(pause.activeSelf);
+            Assert.False(Game.ButtonPause.gameObject.activeSelf);
+            Assert.Equal(x, Character.transform.position.x);
+
+            GameScenes.Click("ContinueButton");
+            Assert.True(EngineLoop.RunUntil(() => !pause.activeSelf, 2f), "the pause board stays");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(Game.ButtonPause.gameObject.activeSelf);
+            EngineLoop.Run(0.5f);
+            Assert.True(Character.transform.position.x > x + 2f);
+        }
+
+        [Fact]
+        public void RestartReloadsTheLevelFromCheckpointOne_MainMenuUnloadsIt()
+        {
+            var loads = new List<int>();
+            var unloads = new List<int>();
+            GameController.LevelLoaded += loads.Add;
+            GameController.LevelUnloaded += unloads.Add;
+            Boot();
+            PlayLevel(1);
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(RunTo(21f));
+            EngineLoop.SetAxis("Move", 0f);
+            GameScenes.Click("PauseButton");
+            EngineLoop.Run(1f);
+            GameScenes.Click("RestartButton");
+            Assert.True(EngineLoop.RunUntil(() => loads.Count == 2 && GameController.CurrentGameState == GameStates.GameCycle && !LoadingController.Instance.IsActive, 20f), "the level did not reload");
+            Assert.Equal(new[] { 1 }, unloads);
+            Assert.Equal(0f, Character.transform.position.x, 1);
+            Assert.Equal(1, LatestCheckpoint);
+            Assert.Equal("0/150", Game.CoinAmountText.text);
+
+            GameScenes.Click("PauseButton");
+            EngineLoop.Run(1f);
+            GameScenes.Click("PauseMainMenuButton");
+            Assert.True(EngineLoop.RunUntil(() => Luca.MainMenuController.isActiveAndEnabled && !LoadingController.Instance.IsActive, 20f), "the main menu never showed");
+            Assert.Equal(new[] { 1, 1 }, unloads);
+            Assert.Null(GameObject.Find("Level1"));
+            Assert.True(Game.CurrentLevelController == null);
+            Assert.False(Luca.WindowController.GameWindow.activeSelf);
+        }
+
+        [Fact]
+        public void ReachingACheckpointWithoutTheLockOfTheLastOneNotifiesTheUnlock()
+        {
+            Level1(level => level.CheckPointController.GetComponentsInChildren<CheckPointItem>().Single(c => c.CheckpointId == 1).AbilityLockFlags = 1 << (int)Ability.SuperSpeed);
+            Boot();
+            PlayLevel(1);
+            var notification = Luca.GetComponentInChildren<PopupNotificationController>(true).gameObject;
+            Assert.False(Character.GetComponent<SuperSpeedAbility>().enabled);
+            Assert.False(notification.activeSelf);
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(RunTo(21f));
+            Assert.True(Character.GetComponent<SuperSpeedAbility>().enabled);
+            Assert.True(notification.activeSelf);
+            Assert.Equal("SuperSpeed Unlocked!", notification.GetComponentInChildren<Text>().text);
+        }
+
+        [Fact]
+        public void LevelTintColoursTheCharacterAndHeatAddsItsTint()
+        {
+            Level1(level => Hot(level, 13f, 19f, 0.5f));
+            Boot();
+            PlayLevel(1);
+            var sprite = Character.GetComponentInChildren<SpriteRenderer>();
+            var tint = Game.CurrentLevelController.Tints[0];
+            Assert.Equal(tint, sprite.color);
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(RunTo(14f));
+            EngineLoop.SetAxis("Move", 0f);
+            EngineLoop.Run(1f);
+            Assert.InRange(Character.Hotness, 0.3f, 0.9f);
+            var expected = tint * Color.Lerp(Color.white, Character.HotColor, Character.Hotness);
+            Assert.Equal(expected.g, sprite.color.g, 2);
+            Assert.Equal(expected.b, sprite.color.b, 2);
+        }
+
+        [Fact]
+        public void CheckpointIdsOnlyMoveForward()
+        {
+            // Past checkpoint 2 stand a second checkpoint 2 and a checkpoint 1; both must be ignored.
+            Level1(level =>
+            {
+                CheckPoint(level, "CheckPoint2Again", 2, 25f);
+                CheckPoint(level, "CheckPoint1Again", 1, 27f);
+            });
+            Boot();
+            PlayLevel(1);
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(RunTo(28f));
+            Assert.Equal(2, LatestCheckpoint);
+            DieAndRespawn(CharacterDeath.None);
+            Assert.Equal(20f, Character.transform.position.x, 1);
+            Assert.Equal("5/150", Game.CoinAmountText.text);
+        }
+
+        [Fact]
+        public void CheckpointLockBitsLockTheirAbilities_DoubleJumpOnlyLosesTheSecondJump()
+        {
+            Level1(level => level.CheckPointController.GetComponentsInChildren<CheckPointItem>().Single(c => c.CheckpointId == 1).AbilityLockFlags =
+                1 << (int)Ability.DoubleJump | 1 << (int)Ability.WallJump);
+            Boot();
+            PlayLevel(1);
+            var jump = Character.GetComponent<JumpAbility>();
+            Assert.True(jump.enabled);
+            Assert.False(jump.CanDoubleJump);
+            Assert.False(Character.GetComponent<WallJumpAbility>().enabled);
+            Assert.True(Character.GetComponent<SuperSpeedAbility>().enabled);
+            Assert.True(Character.GetComponent<StickToWallAbility>().enabled);
+
+            Press("Jump");
+            Assert.True(Character.GetVerticalVelocity() > 0f);
+            Assert.True(EngineLoop.RunUntil(() => Character.GetVerticalVelocity() < 0f, 2f));
+            Press("Jump");
+            Assert.True(Character.GetVerticalVelocity() < 0f);
+        }
+
+        [Fact]
+        public void EnteringALevelPartKeepsItAndItsNeighboursContentsOn()
+        {
+            Level1(level =>
+            {
+                foreach (var part in level.LevelPartController.GetComponentsInChildren<LevelPartItem>(true)) Object.DestroyImmediate(part.gameObject);
+                for (int id = 1; id <= 4; id++)
+                {
+                    var part = GameScenes.Trigger(level.LevelPartController.gameObject, $"Part{id}", new Vector2(id * 6f - 7f, 5f), new Vector2(6f, 12f)).AddComponent<LevelPartItem>();
+                    part.LevelPartId = id;
+                    part.TransformParticles = GameScenes.Child(part.gameObject, "Particles").transform;
+                }
+            });
+            Boot();
+            PlayLevel(1);
+            var parts = Game.CurrentLevelController.LevelPartController.GetComponentsInChildren<LevelPartItem>().OrderBy(p => p.LevelPartId).ToArray();
+            bool[] On() => parts.Select(p => p.TransformParticles.gameObject.activeSelf).ToArray();
+            Assert.Equal(new[] { true, true, false, false }, On());
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(RunTo(9f));
+            Assert.Equal(new[] { false, true, true, true }, On());
+            Assert.True(RunTo(15f));
+            Assert.Equal(new[] { false, false, true, true }, On());
+        }
+
+        [Fact]
+        public void CoinTextShowsTheCountWithGroupSeparatorsOutOf150()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
+            try
+            {
+                Boot();
+                PlayLevel(1);
+                var level = Game.CurrentLevelController;
+                Assert.Equal("0/150", Game.CoinAmountText.text);
+                level.SetCollectedCoinCount(1234);
+                Assert.Equal("1,234/150", Game.CoinAmountText.text);
+                level.SetCollectedCoinCount(-1);
+                Assert.Equal("1,233/150", Game.CoinAmountText.text);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+    }
+}

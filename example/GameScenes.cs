@@ -280,7 +280,7 @@ namespace Example
             game.CoinAmountText = Add<TextMeshProUGUI>(window, "CoinAmount");
             game.ButtonPause = MakeButton(window, "PauseButton", game.PauseGame);
             var superSpeed = Child(window, "SuperSpeed");
-            superSpeed.AddComponent<Image>();
+            Add<Image>(superSpeed, "SuperSpeedIcon");
             superSpeed.AddComponent<ConditionalAbilityButtonController>().AbilityType = CharacterAbilityTypes.SuperSpeed;
             game.ButtonSuperSpeed = superSpeed.transform;
             game.ButtonLookAround = Add<TouchButton>(window, "LookAround");
@@ -477,8 +477,8 @@ namespace Example
             var move = prefab.AddComponent<MoveAbility>();
             var jump = prefab.AddComponent<JumpAbility>();
             var related = new BaseAbility[] { jump, move };
-            prefab.AddComponent<WallJumpAbility>().RelatedAbilities = related;
             prefab.AddComponent<StickToWallAbility>().RelatedAbilities = related;
+            prefab.AddComponent<WallJumpAbility>().RelatedAbilities = related;
             prefab.AddComponent<SuperSpeedAbility>().RelatedAbilities = related;
             move.RelatedAbilities = jump.RelatedAbilities = new BaseAbility[0];
             prefab.AddComponent<LookAroundAbility>().RelatedAbilities = new BaseAbility[0];

@@ -22,6 +22,26 @@ namespace Spine
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
+    public class Attachment
+    {
+        internal Attachment(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
+
+    public class Skin
+    {
+        internal Skin(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
+
     public class SlotData
     {
         internal SlotData(string name)
@@ -49,8 +69,8 @@ namespace Spine
 
         public float A { get; set; } = 1f;
 
-        /// <summary>The name of the attachment shown in this slot; null shows the setup pose's.</summary>
-        internal string AttachmentName { get; set; }
+        /// <summary>The attachment shown in this slot; null shows the setup pose's.</summary>
+        public Attachment Attachment { get; internal set; }
     }
 
     public class Skeleton
@@ -62,12 +82,12 @@ namespace Spine
             slots = new ExposedList<Slot>(slotNames.Select(name => new Slot(new SlotData(name))));
         }
 
-        internal string SkinName { get; private set; }
+        public Skin Skin { get; private set; }
 
         /// <summary>The slot of that name, or null.</summary>
         public Slot FindSlot(string slotName) => slots.FirstOrDefault(slot => slot.Data.Name == slotName);
 
-        public void SetSkin(string skinName) => SkinName = skinName;
+        public void SetSkin(string skinName) => Skin = new Skin(skinName);
 
         /// <summary>Puts every slot back to its setup colour and attachment.</summary>
         public void SetToSetupPose()
@@ -75,14 +95,14 @@ namespace Spine
             foreach (var slot in slots)
             {
                 slot.R = slot.G = slot.B = slot.A = 1f;
-                slot.AttachmentName = null;
+                slot.Attachment = null;
             }
         }
 
         public void SetAttachment(string slotName, string attachmentName)
         {
             var slot = FindSlot(slotName) ?? throw new ArgumentException("Slot not found: " + slotName, nameof(slotName));
-            slot.AttachmentName = attachmentName;
+            slot.Attachment = attachmentName == null ? null : new Attachment(attachmentName);
         }
     }
 }

@@ -65,21 +65,21 @@ namespace Assets.Scripts.Controllers.Spine
 
         public static void SetAttachment(Skeleton spineSkeleton, SpineItem attachmentItem)
         {
-            spineSkeleton.SetAttachment(attachmentItem.SlotName, attachmentItem.AttachmentName);
             spineSkeleton.SetToSetupPose();
+            spineSkeleton.SetAttachment(attachmentItem.SlotName, attachmentItem.AttachmentName);
         }
 
         /// <summary>
-        /// Applies every attachment first and resets to the setup pose once, instead of once per
-        /// item.
+        /// Resets to the setup pose once, then applies every attachment; a reset afterwards would
+        /// put the setup attachments back.
         /// </summary>
         public static void SetAttachments(Skeleton spineSkeleton, List<SpineItem> attachmentItems)
         {
+            spineSkeleton.SetToSetupPose();
             foreach (var item in attachmentItems)
             {
                 spineSkeleton.SetAttachment(item.SlotName, item.AttachmentName);
             }
-            spineSkeleton.SetToSetupPose();
         }
     }
 }

@@ -22,17 +22,6 @@ namespace Luca.Tests
 {
     public class CharacterTests : GameTest
     {
-        /// <summary>A hot surface of the level: heats the current character at Rate every physics step while enabled.</summary>
-        public class HotSurface : MonoBehaviour
-        {
-            public float Rate;
-
-            private void FixedUpdate()
-            {
-                if (Character) Character.Hot = Rate;
-            }
-        }
-
         private const float WallFaceX = 4.5f;
 
         /// <summary>Level 1 with a wall on the wall layer whose face the character meets at x 4 running right.</summary>
@@ -428,18 +417,14 @@ namespace Luca.Tests
         }
 
         [Fact]
-        public void HeatBuildsAtItsRate_RecoveryWaitsItsDelay_FullHeatKills()
+        public void HeatBuildsAtItsRate_RecoveryWaitsItsDelay()
         {
             HotSurface hot = null;
             EngineLoop.RegisterScene("Level1", () =>
             {
-                var level = GameScenes.BuildLevel(1);
-                hot = GameScenes.Add<HotSurface>(level.gameObject, "HotRoof");
-                hot.Rate = 0.5f;
+                hot = Hot(GameScenes.BuildLevel(1), -1f, 1f, 0.5f);
                 hot.enabled = false;
             });
-            var deaths = new List<CharacterDeath>();
-            GameController.CharacterDeathStarted += (character, death) => deaths.Add(death);
             Boot();
             PlayLevel(1);
             var sprite = Character.CharacterAnimatorController.GetComponent<SpriteRenderer>();
@@ -454,12 +439,6 @@ namespace Luca.Tests
             Assert.Equal(heat, Character.Hotness);
             EngineLoop.Run(0.6f);
             Assert.Equal(heat - 0.25f, Character.Hotness, 0.03f);
-            Assert.Empty(deaths);
-
-            hot.enabled = true;
-            Assert.True(EngineLoop.RunUntil(() => deaths.Count > 0, 2f), "full heat did not kill");
-            Assert.Equal(CharacterDeath.Heat, deaths[0]);
-            Assert.Equal(CharacterStatus.Dead, Character.CurrentStatus);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.IO;
 using Assets.Scripts;
 using Assets.Scripts.Behaviours.Characters;
 using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.Level;
 using Assets.Scripts.Controllers.Loading;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Example;
@@ -62,6 +63,37 @@ namespace Luca.Tests
             EngineLoop.Step();
             EngineLoop.SetButton(button, false);
             EngineLoop.Step();
+        }
+
+        /// <summary>A hot roof over x from..to: it heats the character standing on it every physics step.</summary>
+        protected static HotSurface Hot(LevelController level, float fromX, float toX, float heat)
+        {
+            var hot = GameScenes.Trigger(level.gameObject, "HotRoof", new Vector2((fromX + toX) / 2f, 1f), new Vector2(toX - fromX, 2f)).AddComponent<HotSurface>();
+            hot.Heat = heat;
+            return hot;
+        }
+
+        /// <summary>Sets the character's heat every physics step while it stands on it, as the game's hot roofs do.</summary>
+        protected class HotSurface : MonoBehaviour
+        {
+            public float Heat;
+            private BaseCharacterBehaviour _character;
+
+            private void OnTriggerEnter2D(Collider2D other)
+            {
+                var character = other.GetComponent<BaseCharacterBehaviour>();
+                if (character) _character = character;
+            }
+
+            private void OnTriggerExit2D(Collider2D other)
+            {
+                if (other.GetComponent<BaseCharacterBehaviour>() == _character) _character = null;
+            }
+
+            private void FixedUpdate()
+            {
+                if (_character) _character.Hot = Heat;
+            }
         }
 
         protected static bool RunTo(float x, float timeout = 15f) => EngineLoop.RunUntil(() => Character.transform.position.x >= x, timeout);

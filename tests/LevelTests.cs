@@ -41,9 +41,6 @@ namespace Luca.Tests
             checkpoint.RespawnPoint.localPosition = new Vector3(0f, -4.4f, 0f);
         }
 
-        private static void Hot(LevelController level, float fromX, float toX, float heat) =>
-            GameScenes.Trigger(level.gameObject, "HotRoof", new Vector2((fromX + toX) / 2f, 1f), new Vector2(toX - fromX, 2f)).AddComponent<HotSurface>().Heat = heat;
-
         private static CoinItem Coin(int id) => Game.CurrentLevelController.EnvironmentObjectsController.GetComponentsInChildren<CoinItem>().Single(c => c.CoinId == id);
 
         private static int LatestCheckpoint => ObscuredPrefs.GetInt("LatestCheckpoint");
@@ -55,29 +52,6 @@ namespace Luca.Tests
             Assert.True(EngineLoop.RunUntil(() => _deaths.Contains(death), 10f), $"no {death} death");
             EngineLoop.SetAxis("Move", 0f);
             Assert.True(EngineLoop.RunUntil(Respawned, 10f), "no respawn");
-        }
-
-        /// <summary>Sets the character's heat every physics step while it stands on it, as the game's hot roofs do.</summary>
-        private class HotSurface : MonoBehaviour
-        {
-            public float Heat;
-            private BaseCharacterBehaviour _character;
-
-            private void OnTriggerEnter2D(Collider2D other)
-            {
-                var character = other.GetComponent<BaseCharacterBehaviour>();
-                if (character) _character = character;
-            }
-
-            private void OnTriggerExit2D(Collider2D other)
-            {
-                if (other.GetComponent<BaseCharacterBehaviour>() == _character) _character = null;
-            }
-
-            private void FixedUpdate()
-            {
-                if (_character) _character.Hot = Heat;
-            }
         }
 
         [Fact]

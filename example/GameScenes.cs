@@ -469,7 +469,7 @@ namespace Example
             var prefab = EngineLoop.Prefab("Luca1");
             prefab.layer = CharacterLayer;
             prefab.AddComponent<Rigidbody2D>().gravityScale = 3f;
-            prefab.AddComponent<CircleCollider2D>().radius = 0.5f;
+            prefab.AddComponent<CircleCollider2D>().radius = 0.45f;
             var character = prefab.AddComponent<LucaCharacterBehaviour>();
             var collidable = prefab.AddComponent<CollidableCharacter>();
             prefab.AddComponent<AudioListener>().enabled = false;

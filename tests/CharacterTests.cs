@@ -211,6 +211,7 @@ namespace Luca.Tests
             {
                 var level = GameScenes.BuildLevel(1);
                 var coin = GameScenes.Child(level.gameObject, "UpgradeCoin");
+                coin.layer = GameScenes.TriggerLayer;
                 coin.transform.position = new Vector3(2f, 1f, 0f);
                 coin.AddComponent<SpriteRenderer>();
                 var item = coin.AddComponent<UpgradeCoinItem>();
@@ -284,6 +285,24 @@ namespace Luca.Tests
             Assert.True(EngineLoop.RunUntil(() => !ghost.activeSelf, 0.9f), "leaving did not hide the ghost");
             EngineLoop.Run(1.5f);
             Assert.Equal(3, log.Count);
+        }
+
+        [Fact]
+        public void LoopGroundTurnsTheCharacterToItsSurface_LeavingItTurnsItUpright()
+        {
+            EngineLoop.RegisterScene("Level1", () =>
+                GameScenes.Solid(GameScenes.BuildLevel(1).gameObject, "Loop", new Vector2(5f, 2f), new Vector2(1f, 4f), LayerMask.NameToLayer("LoopRollGround")));
+            Boot();
+            PlayLevel(1);
+            EngineLoop.SetAxis("Move", 1f);
+            EngineLoop.Run(2f);
+            Assert.Equal(CharacterStatus.Move, Character.CurrentStatus);
+            Assert.InRange(Quaternion.Angle(Character.transform.rotation, Quaternion.identity), 85f, 95f);
+
+            // Taking the loop away ends the contact.
+            GameObject.Find("Loop").SetActive(false);
+            EngineLoop.Run(2f);
+            Assert.InRange(Quaternion.Angle(Character.transform.rotation, Quaternion.identity), 0f, 2f);
         }
 
         [Fact]

@@ -6,12 +6,15 @@ using Assets.Scripts.Behaviours.Characters;
 using Assets.Scripts.Behaviours.Characters.Abilities.Action;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Level;
+using Assets.Scripts.Controllers.Level.CameraZone;
 using Assets.Scripts.Controllers.Loading;
 using Assets.Scripts.Models.Game.Collidable.Barrel;
 using Assets.Scripts.Models.Game.Collidable.Obstacle.Box;
+using Assets.Scripts.Models.Level.CameraZone;
 using Assets.Scripts.Models.Level.CheckPoint;
 using Assets.Scripts.Models.Level.Coin;
 using Assets.Scripts.Models.Level.LevelPart;
+using Assets.Scripts.Models.Particle.ParticleItem;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Controllers.PopupNotification;
 using Example;
@@ -111,6 +114,49 @@ namespace Luca.Tests
             Assert.Equal(1f, Coin(7).SpriteRendererCoin.color.a, 3);
             Assert.False(Coin(5).IsActive);
             Assert.Equal(16f, box.position.x, 3);
+        }
+
+        [Fact]
+        public void ACameraZoneZoomsAndShiftsTheViewWhileTheCharacterStaysInIt()
+        {
+            Level1(level =>
+            {
+                var zones = GameScenes.Add<CameraZoneController>(level.gameObject, "CameraZones");
+                var zone = GameScenes.Trigger(zones.gameObject, "Zone", new Vector2(10f, 5f), new Vector2(4f, 10f)).AddComponent<CameraZone>();
+                zone.ZoomLevel = 8f;
+                zone.Offset = new Vector2(0f, 5f);
+            });
+            Boot();
+            PlayLevel(1);
+            var camera = Game.GameCamera;
+            var size = camera.orthographicSize;
+
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(RunTo(9.5f));
+            EngineLoop.SetAxis("Move", 0f);
+            EngineLoop.Run(3f);
+            Assert.Equal(8f, camera.orthographicSize, 1);
+            Assert.Equal(Character.transform.position.y + 5f, camera.transform.position.y, 1);
+
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(RunTo(14f));
+            EngineLoop.SetAxis("Move", 0f);
+            EngineLoop.Run(3f);
+            Assert.Equal(size, camera.orthographicSize, 1);
+        }
+
+        [Fact]
+        public void ACollectedCoinShowsItsParticleUntilThePoolTakesItBack()
+        {
+            Boot();
+            PlayLevel(1);
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(RunTo(4.5f));
+            EngineLoop.SetAxis("Move", 0f);
+            var particle = Game.ParticleSpawnController.CoinParticleSpawn.Container.GetComponentInChildren<CoinParticleItem>();
+            Assert.Equal(4f, particle.transform.position.x, 1);
+            EngineLoop.Run(3.1f);
+            Assert.False(particle.gameObject.activeSelf);
         }
 
         [Fact]

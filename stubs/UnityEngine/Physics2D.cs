@@ -279,9 +279,7 @@ namespace UnityEngine
                     }
                     else if (!contacts.ContainsKey(key) && Overlaps(first, second, ContactSlop))
                     {
-                        var normal = first.Center - ClosestPoint(second, first.Center);
-                        if (normal.magnitude < 1e-6f) normal = first.Center - second.Center;
-                        contacts[key] = new Pair { A = first, B = second, Normal = normal.normalized };
+                        contacts[key] = new Pair { A = first, B = second, Normal = ContactNormal(first, second) };
                     }
                 }
             }
@@ -292,6 +290,14 @@ namespace UnityEngine
             foreach (var pair in _contacts.Where(p => !contacts.ContainsKey(p.Key)).ToList()) SendCollision(pair.Value, "OnCollisionExit2D");
             _triggers = triggers;
             _contacts = contacts;
+        }
+
+        /// <summary>From B toward A: from the nearest point of the other shape to a circle's centre, else between the centres.</summary>
+        private static Vector2 ContactNormal(Collider2D a, Collider2D b)
+        {
+            if (b is CircleCollider2D && !(a is CircleCollider2D)) return -ContactNormal(b, a);
+            var toA = a is CircleCollider2D circle ? circle.Center - ClosestPoint(b, circle.Center) : Vector2.zero;
+            return (toA.magnitude > 1e-6f ? toA : a.Center - b.Center).normalized;
         }
 
         private static Vector2 ClosestPoint(Collider2D collider, Vector2 point)

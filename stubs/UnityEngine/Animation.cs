@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public enum AnimatorCullingMode
     {
-        AlwaysAnimate,
-        CullUpdateTransforms,
         CullCompletely
     }
 
@@ -54,15 +52,9 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => SetParameter(name, value);
 
-        public bool GetBool(string name) => GetParameter<bool>(name);
-
         public void SetFloat(string name, float value) => SetParameter(name, value);
 
-        public float GetFloat(string name) => GetParameter<float>(name);
-
         public void SetInteger(string name, int value) => SetParameter(name, value);
-
-        public int GetInteger(string name) => GetParameter<int>(name);
 
         /// <summary>Restarts the state of every layer.</summary>
         public void Play(string stateName) => RestartStates();

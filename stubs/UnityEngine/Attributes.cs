@@ -14,34 +14,29 @@ namespace UnityEngine
 
     public sealed class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-
-        public HeaderAttribute(string header) => this.header = header;
+        public HeaderAttribute(string header)
+        {
+        }
     }
 
     public sealed class TooltipAttribute : PropertyAttribute
     {
-        public readonly string tooltip;
-
-        public TooltipAttribute(string tooltip) => this.tooltip = tooltip;
+        public TooltipAttribute(string tooltip)
+        {
+        }
     }
 
     public sealed class SpaceAttribute : PropertyAttribute
     {
-        public readonly float height;
-
-        public SpaceAttribute(float height) => this.height = height;
+        public SpaceAttribute(float height)
+        {
+        }
     }
 
     public sealed class RangeAttribute : PropertyAttribute
     {
-        public readonly float min;
-        public readonly float max;
-
         public RangeAttribute(float min, float max)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 

@@ -16,7 +16,6 @@ namespace UnityEngine
 
         private float _volume = 1f;
         private bool _isPlaying;
-        private bool _isPaused;
         private float _playedTime;
         private float _delay;
 
@@ -32,8 +31,8 @@ namespace UnityEngine
 
         public bool playOnAwake { get; set; } = true;
 
-        /// <summary>True from Play until the clip's length has passed (forever when looping); false when stopped, paused, without clip or disabled.</summary>
-        public bool isPlaying => _isPlaying && !_isPaused && clip && isActiveAndEnabled;
+        /// <summary>True from Play until the clip's length has passed (forever when looping); false when stopped, without clip or disabled.</summary>
+        public bool isPlaying => _isPlaying && clip && isActiveAndEnabled;
 
         public void Play() => Play(0);
 
@@ -41,7 +40,6 @@ namespace UnityEngine
         public void Play(ulong delay)
         {
             _isPlaying = clip;
-            _isPaused = false;
             _playedTime = 0f;
             _delay = delay / SampleRate;
         }
@@ -49,12 +47,7 @@ namespace UnityEngine
         public void Stop()
         {
             _isPlaying = false;
-            _isPaused = false;
         }
-
-        public void Pause() => _isPaused = true;
-
-        public void UnPause() => _isPaused = false;
 
         private void OnEnable()
         {

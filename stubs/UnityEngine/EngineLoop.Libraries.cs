@@ -1,4 +1,4 @@
-// Stand-in-only entry points for the library stand-ins (input, placeholder assets); the game's own code never calls them.
+// Stand-in for nothing of Unity: EngineLoop's entry points for the library stand-ins (input, placeholder assets); the game's own code never calls them.
 using System.Collections.Generic;
 using Rewired;
 using Rewired.ComponentControls;

@@ -13,8 +13,6 @@ namespace UnityEngine
         internal Scenes.SceneData _scene;
         internal bool _activeSelf = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;

@@ -51,15 +51,9 @@ namespace UnityEngine
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-        public static bool operator ==(Vector2 a, Vector2 b) => a.x == b.x && a.y == b.y;
-        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-
-        public override bool Equals(object other) => other is Vector2 v && this == v;
-        public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     public struct Vector3
@@ -70,8 +64,6 @@ namespace UnityEngine
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
-        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
-
         public static Vector3 zero => new Vector3(0f, 0f, 0f);
         public static Vector3 one => new Vector3(1f, 1f, 1f);
         public static Vector3 up => new Vector3(0f, 1f, 0f);
@@ -79,12 +71,6 @@ namespace UnityEngine
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return a + (b - a) * t;
-        }
 
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
@@ -103,7 +89,6 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Vector3 v && this == v;
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public struct Quaternion
@@ -179,8 +164,6 @@ namespace UnityEngine
             var t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
         }
-
-        public override string ToString() => $"({x:F3}, {y:F3}, {z:F3}, {w:F3})";
     }
 
     public struct Color
@@ -191,8 +174,6 @@ namespace UnityEngine
         public float a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color white => new Color(1f, 1f, 1f, 1f);
         public static Color clear => new Color(0f, 0f, 0f, 0f);
@@ -209,7 +190,6 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Color c && this == c;
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-        public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
     public struct Color32
@@ -278,14 +258,10 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random _random = new System.Random();
-
-        public static void InitState(int seed) => _random = new System.Random(seed);
+        private static readonly System.Random _random = new System.Random();
 
         /// <summary>The maximum is exclusive.</summary>
         public static int Range(int minInclusive, int maxExclusive) => minInclusive >= maxExclusive ? minInclusive : _random.Next(minInclusive, maxExclusive);
-
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)_random.NextDouble() * (maxInclusive - minInclusive);
     }
 
     public struct LayerMask

@@ -33,9 +33,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public int GetInstanceID() => _instanceId;
-
-        public override string ToString() => _name;
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null, null);
 

@@ -146,8 +146,6 @@ namespace UnityEngine
 
     public struct ContactPoint2D
     {
-        public Vector2 point { get; internal set; }
-
         public Vector2 normal { get; internal set; }
     }
 
@@ -157,13 +155,9 @@ namespace UnityEngine
 
         public Collider2D collider { get; internal set; }
 
-        public Collider2D otherCollider { get; internal set; }
-
         public GameObject gameObject => collider.gameObject;
 
         public Transform transform => collider.transform;
-
-        public int contactCount => 1;
 
         public int GetContacts(ContactPoint2D[] contacts)
         {
@@ -353,8 +347,8 @@ namespace UnityEngine
         {
             Collider2D a = pair.A, b = pair.B;
             var normal = pair.Normal;
-            if (!a._destroyed) EngineLoop.SendToObject(a.gameObject, message, new Collision2D { collider = b, otherCollider = a, _contact = new ContactPoint2D { normal = normal, point = ClosestPoint(b, a.Center) } });
-            if (!b._destroyed) EngineLoop.SendToObject(b.gameObject, message, new Collision2D { collider = a, otherCollider = b, _contact = new ContactPoint2D { normal = -normal, point = ClosestPoint(a, b.Center) } });
+            if (!a._destroyed) EngineLoop.SendToObject(a.gameObject, message, new Collision2D { collider = b, _contact = new ContactPoint2D { normal = normal } });
+            if (!b._destroyed) EngineLoop.SendToObject(b.gameObject, message, new Collision2D { collider = a, _contact = new ContactPoint2D { normal = -normal } });
         }
 
         internal static void Reset()

@@ -41,21 +41,11 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) =>
             Values.TryGetValue(key, out var v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
 
-        public static void SetString(string key, string value) => Set(key, value);
-
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
-
         public static bool HasKey(string key) => Values.ContainsKey(key);
 
         public static void DeleteKey(string key)
         {
             if (Values.Remove(key)) Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
 
         private static void Set(string key, string value)

@@ -33,8 +33,6 @@ namespace UnityEngine
 
         public Vector3 right => rotation * Vector3.right;
 
-        public Vector3 up => rotation * Vector3.up;
-
         public Transform parent
         {
             get => _parent;
@@ -42,8 +40,6 @@ namespace UnityEngine
         }
 
         public Transform root => _parent == null ? this : _parent.root;
-
-        public int childCount => _children.Count;
 
         public Transform GetChild(int index) => _children[index];
 

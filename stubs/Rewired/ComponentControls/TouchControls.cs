@@ -8,8 +8,7 @@ namespace Rewired.ComponentControls
         public enum AxisDirection
         {
             Both,
-            Horizontal,
-            Vertical
+            Horizontal
         }
 
         public AxisDirection axesToUse { get; set; }

@@ -17,8 +17,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => _listeners.Add(call);
 
-        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
-
         /// <summary>Calls the listeners present when the call starts, in the order they were added.</summary>
         public void Invoke()
         {

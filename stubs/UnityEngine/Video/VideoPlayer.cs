@@ -3,20 +3,12 @@ namespace UnityEngine.Video
 {
     public enum VideoRenderMode
     {
-        CameraFarPlane,
-        CameraNearPlane,
-        RenderTexture,
-        MaterialOverride,
-        APIOnly
+        RenderTexture
     }
 
     public enum VideoAspectRatio
     {
-        NoScaling,
-        FitVertically,
         FitHorizontally,
-        FitInside,
-        FitOutside,
         Stretch
     }
 
@@ -24,8 +16,7 @@ namespace UnityEngine.Video
     {
         None,
         AudioSource,
-        Direct,
-        APIOnly
+        Direct
     }
 
     public class VideoClip : Object

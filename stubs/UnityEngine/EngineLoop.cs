@@ -141,6 +141,8 @@ namespace UnityEngine
         /// <summary>While above zero (a scene being built, a clone being made), activation does not wake anything.</summary>
         internal static int _suspendWake;
 
+        private static int Order(Behaviour behaviour) => ExecutionOrder.TryGetValue(behaviour.GetType(), out var order) ? order : 0;
+
         internal static void Report(Exception exception)
         {
             Exceptions.Add(exception);
@@ -165,7 +167,10 @@ namespace UnityEngine
         {
             if (component is Rigidbody2D body) _bodies.Add(body);
             if (!(component is Behaviour behaviour)) return;
-            _behaviours.Add(behaviour);
+            // Kept in execution order, scene order within the same order.
+            var order = Order(behaviour);
+            var index = _behaviours.FindIndex(b => Order(b) > order);
+            _behaviours.Insert(index < 0 ? _behaviours.Count : index, behaviour);
             if (_suspendWake == 0 && component.gameObject.IsLive) Wake(new[] { behaviour });
         }
 
@@ -181,7 +186,7 @@ namespace UnityEngine
         /// <summary>Awake (once) then OnEnable for each behaviour, in scene order sorted by execution order.</summary>
         private static void Wake(IList<Behaviour> behaviours)
         {
-            foreach (var b in behaviours.OrderBy(b => ExecutionOrder.TryGetValue(b.GetType(), out var order) ? order : 0).ToList())
+            foreach (var b in behaviours.OrderBy(Order).ToList())
             {
                 if (b._destroyed || !b.gameObject.IsLive) continue;
                 if (!b._awoken)
@@ -243,7 +248,7 @@ namespace UnityEngine
 
         private static void Dispatch(string message)
         {
-            foreach (var b in _behaviours.OrderBy(b => ExecutionOrder.TryGetValue(b.GetType(), out var order) ? order : 0).ToList())
+            foreach (var b in _behaviours.ToArray())
             {
                 if (b._started && b._onEnableCalled && !b._destroyed && b.gameObject.IsLive) Send(b, message);
             }

@@ -18,7 +18,7 @@ namespace UnityEngine
             this.name = name;
             _transform = new Transform();
             Attach(_transform);
-            Scenes.AddRoot(this, Scenes.CreationScene);
+            Scenes.AddRoot(this, Scenes.Active);
             Scenes.Created(this);
         }
 

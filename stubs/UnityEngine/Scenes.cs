@@ -27,9 +27,6 @@ namespace UnityEngine
         internal static SceneData DontDestroyOnLoad = new SceneData { Name = "DontDestroyOnLoad" };
         internal static SceneData Assets = new SceneData { Name = "Assets", IsAsset = true };
 
-        /// <summary>New objects go to the active scene, or to the scene being built while its builder runs.</summary>
-        internal static SceneData CreationScene = Active;
-
         internal static void Register(string name, Action build) => _builders[name] = build;
 
         /// <summary>Objects made while a scene is built, in creation order: the order the scene wakes in.</summary>
@@ -80,7 +77,6 @@ namespace UnityEngine
                 if (!unload)
                 {
                     Active = new SceneData { Name = name };
-                    CreationScene = Active;
                     _built = new List<GameObject>();
                     EngineLoop._suspendWake++;
                     try
@@ -107,7 +103,6 @@ namespace UnityEngine
             Active = new SceneData { Name = "Untitled" };
             DontDestroyOnLoad = new SceneData { Name = "DontDestroyOnLoad" };
             Assets = new SceneData { Name = "Assets", IsAsset = true };
-            CreationScene = Active;
         }
     }
 }

@@ -247,6 +247,13 @@ namespace Luca.Tests
             GameScenes.Click("ButtonScheme");
             Assert.True(Game.ArrowButtonsParent.activeSelf);
             Assert.True(GameObject.Find("ButtonScheme").transform.GetChild(0).gameObject.activeSelf);
+
+            // A reset keeps the chosen scheme.
+            GameScenes.Click("ResetProgressButton");
+            EngineLoop.Run(1f);
+            popup.OnResetUserProgressButtonClicked();
+            popup.OnResetUserProgressButtonClicked();
+            Assert.Equal(ControlScheme.Button, Luca.UserData.CurrentControlScheme);
         }
 
         [Fact]

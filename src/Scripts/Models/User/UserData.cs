@@ -126,12 +126,12 @@ namespace Assets.Scripts.Models.User
         }
 
         /// <summary>
-        /// Removes every value this class saves, for the levels of all episodes. The instance
-        /// itself keeps its values; create a new one to read the cleared data.
+        /// Removes the saved progress, for the levels of all episodes; the control scheme is a
+        /// setting and stays. The instance itself keeps its values; create a new one to read the
+        /// cleared data.
         /// </summary>
         public void DeleteUserData()
         {
-            ObscuredPrefs.DeleteKey(ControlSchemeKey);
             ObscuredPrefs.DeleteKey(LastPlayedLevelIdKey);
             ObscuredPrefs.DeleteKey(MaxAchievedLevelIdKey);
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Behaviours.Characters;
+using Assets.Scripts.Behaviours.Characters.Abilities.Views;
 using Assets.Scripts.Behaviours.Characters.LucaCharacter;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.UI.Common.Board;
@@ -112,6 +113,8 @@ namespace Luca.Tests
             EngineLoop.SetButton("SuperSpeed", true);
             EngineLoop.Step();
             Hold("Move", -1f, 1f);
+            var fill = Character.GetComponentInChildren<SuperSpeedIndicator>().Fill;
+            Assert.True(fill.color.a > 0.5f, "the indicator did not show while charging");
             Assert.Equal(CharacterStatus.Charge, Character.CurrentStatus);
             Assert.Equal(0f, Character.GetHorizontalVelocity());
             Assert.Equal(HorizontalRotation.Left, Character.CurrentHorizontalRotation);
@@ -127,6 +130,7 @@ namespace Luca.Tests
             EngineLoop.Run(1f);
             Assert.Equal(CharacterStatus.Stand, Character.CurrentStatus);
             Assert.True(SuperSpeedButtonShown, "the super speed button did not come back once the character stood still");
+            Assert.Equal(0f, fill.color.a, 2);
         }
 
         [Fact]

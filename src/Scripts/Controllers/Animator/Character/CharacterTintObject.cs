@@ -1,3 +1,6 @@
+using System.Linq;
+using Assets.Scripts.Behaviours.Characters.Abilities.Views;
+using Assets.Scripts.Helpers.Visual;
 using Assets.Scripts.Helpers.Visual.Tint;
 using UnityEngine;
 
@@ -13,9 +16,15 @@ namespace Assets.Scripts.Controllers.Animator.Character
         private Color _color = Color.white;
         private Color _additionalTint = Color.white;
 
+        /// <summary>
+        /// Leaves out the super-speed indicator, which fades its own sprites, and the blob shadow.
+        /// </summary>
         private void Awake()
         {
-            _spriteRenderers = GetComponentsInChildren<SpriteRenderer>(true);
+            var otherRenderers = GetComponentsInChildren<SuperSpeedIndicator>(true).Cast<Component>()
+                .Concat(GetComponentsInChildren<BlobShadow>(true))
+                .SelectMany(x => x.GetComponentsInChildren<SpriteRenderer>(true));
+            _spriteRenderers = GetComponentsInChildren<SpriteRenderer>(true).Except(otherRenderers).ToArray();
         }
 
         public override void SetColor(Color col)

@@ -152,12 +152,21 @@ namespace Luca.Tests
             Assert.False(Game.ArrowButtonsParent.activeSelf);
             Assert.Equal(TouchJoystick.AxisDirection.Both, joystick.axesToUse);
 
+            // The stick's two axes move the view away from the character, up to the look distance; letting go brings it back.
+            var camera = Game.GameCamera.transform;
+            Hold("MoveVertical", 1f, 2f);
+            Assert.Equal(Character.transform.position.x + 3f, camera.position.x, 0.05f);
+            Assert.Equal(Character.transform.position.y + 3f, camera.position.y, 0.05f);
+            EngineLoop.SetAxis("MoveVertical", 0f);
+
             EngineLoop.SetButton("LookAround", false);
             EngineLoop.Run(0.5f);
             Assert.Equal(CharacterStatus.Move, Character.CurrentStatus);
             Assert.True(Game.ArrowButtonsParent.activeSelf);
             Assert.False(Game.AnalogControlsParent.activeSelf);
             Assert.Equal(TouchJoystick.AxisDirection.Horizontal, joystick.axesToUse);
+            EngineLoop.Run(1f);
+            Assert.Equal(Character.transform.position.y + 1f, camera.position.y, 0.05f);
         }
 
         [Fact]

@@ -7,7 +7,8 @@ namespace Rewired
     {
         internal static readonly Dictionary<int, string> ActionNames = new Dictionary<int, string>
         {
-            [RewiredConsts.Action.Move] = "Move"
+            [RewiredConsts.Action.Move] = "Move",
+            [RewiredConsts.Action.MoveVertical] = "MoveVertical"
         };
 
         public static bool isReady => true;

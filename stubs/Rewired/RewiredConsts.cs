@@ -4,5 +4,6 @@ namespace RewiredConsts
     public static class Action
     {
         public const int Move = 0;
+        public const int MoveVertical = 1;
     }
 }

@@ -167,7 +167,7 @@ namespace Luca.Tests
         }
 
         [Fact]
-        public void MusicVolumeAtATenthOrLessPlaysNoMusic()
+        public void MusicVolumeAtATenthOrLessPlaysNoMusic_RaisingItPlaysTheMusicAskedFor()
         {
             PlayerPrefs.SetFloat("Music", 0.1f);
             Unlock(2);
@@ -177,6 +177,17 @@ namespace Luca.Tests
             EngineLoop.Run(2.5f);
             Assert.False(Music(MusicAudioSourceTypes.InGameBackAmbiance).isPlaying);
             Assert.False(Music(MusicAudioSourceTypes.InGameFrontAmbiance).isPlaying);
+
+            // Raised in the menu, the music asked for while it was off plays.
+            LeaveLevel();
+            GameScenes.Click("SettingsButton");
+            EngineLoop.Run(2f);
+            var panel = Luca.SettingsController.GetComponent<SettingsPanelController>();
+            panel.MusicSlider.value = 0.7f;
+            panel.MusicVolumeValueChanged(); // slider wiring: issue 12
+            Assert.True(Music(MusicAudioSourceTypes.MainMenu).isPlaying);
+            Assert.Equal(0.7f, Music(MusicAudioSourceTypes.MainMenu).volume, 3);
+            Assert.False(Music(MusicAudioSourceTypes.InGameBackAmbiance).isPlaying);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.Audio
@@ -43,6 +44,8 @@ namespace Assets.Scripts.Controllers.Audio
             new Dictionary<AudioSource, (VoiceTypes VoiceType, float Volume)>();
         private readonly Dictionary<AudioSource, Coroutine> _fadeCoroutines = new Dictionary<AudioSource, Coroutine>();
         private readonly Dictionary<AudioSource, Coroutine> _timedClipCoroutines = new Dictionary<AudioSource, Coroutine>();
+        private readonly Dictionary<AudioSource, (VoiceTypes VoiceType, Action Play)> _waitingPlays =
+            new Dictionary<AudioSource, (VoiceTypes VoiceType, Action Play)>();
         #endregion
 
         #region Events
@@ -69,7 +72,8 @@ namespace Assets.Scripts.Controllers.Audio
         }
 
         /// <summary>
-        /// Stores the volume and applies it at once to the channel's playing sources.
+        /// Stores the volume and applies it at once to the channel's playing sources; a channel on
+        /// again plays what waits for it.
         /// </summary>
         public void SetVoiceVolume(VoiceTypes voiceType, float volume)
         {
@@ -90,6 +94,15 @@ namespace Assets.Scripts.Controllers.Audio
                 if (requestedVolume.Value.VoiceType == voiceType && requestedVolume.Key && requestedVolume.Key.isPlaying)
                 {
                     requestedVolume.Key.volume = requestedVolume.Value.Volume * volume;
+                }
+            }
+
+            if (IsVoiceOn(voiceType))
+            {
+                foreach (var waitingPlay in _waitingPlays.Where(x => x.Value.VoiceType == voiceType).ToList())
+                {
+                    _waitingPlays.Remove(waitingPlay.Key);
+                    waitingPlay.Value.Play();
                 }
             }
 
@@ -168,11 +181,22 @@ namespace Assets.Scripts.Controllers.Audio
         }
 
         /// <summary>
-        /// While its channel is off, or at 0.1 or below, nothing plays.
+        /// While its channel is off, or at 0.1 or below, nothing plays; music and effect loops asked
+        /// for then wait until the channel is on again.
         /// </summary>
         private void Play(AudioSource audioSource, AudioClip audioClip, VoiceTypes voiceType, float volume, bool isLoop, ulong delay, bool isFade, float fadeTime)
         {
-            if (audioSource == null || !IsVoiceOn(voiceType)) return;
+            if (audioSource == null) return;
+
+            if (!IsVoiceOn(voiceType))
+            {
+                if (voiceType == VoiceTypes.Music || isLoop)
+                {
+                    _waitingPlays[audioSource] = (voiceType, () => Play(audioSource, audioClip, voiceType, volume, isLoop, delay, isFade, fadeTime));
+                }
+
+                return;
+            }
 
             StopRunningCoroutine(_fadeCoroutines, audioSource);
             _requestedVolumes[audioSource] = (voiceType, volume);
@@ -193,6 +217,7 @@ namespace Assets.Scripts.Controllers.Audio
             StopRunningCoroutine(_fadeCoroutines, audioSource);
             StopRunningCoroutine(_timedClipCoroutines, audioSource);
             _requestedVolumes.Remove(audioSource);
+            _waitingPlays.Remove(audioSource);
 
             if (isFade)
             {

@@ -103,6 +103,7 @@ namespace Assets.Scripts.Controllers.Audio
 
 			StopInGameBackAmbianceMusic();
 			StopInGameFrontAmbianceMusic();
+			AudioController.StopEffect(EffectAudioSourceTypes.FranceDeepEffects, false, 0.05f);
 		}
 
 		private void VoiceTriggerEvent(VoiceTriggerType voiceTriggerType)

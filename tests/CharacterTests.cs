@@ -449,7 +449,7 @@ namespace Luca.Tests
         }
 
         [Fact]
-        public void HeatBuildsAtItsRate_RecoveryWaitsItsDelay()
+        public void LevelTintColoursTheCharacter_HeatBuildsAtItsRateAndAddsItsTint_RecoveryWaitsItsDelay()
         {
             HotSurface hot = null;
             EngineLoop.RegisterScene("Level1", () =>
@@ -460,11 +460,13 @@ namespace Luca.Tests
             Boot();
             PlayLevel(1);
             var sprite = Character.CharacterAnimatorController.GetComponent<SpriteRenderer>();
+            var tint = Game.CurrentLevelController.Tints[0];
+            Assert.Equal(tint, sprite.color);
 
             hot.enabled = true;
             EngineLoop.Run(1f);
             Assert.Equal(0.5f, Character.Hotness, 0.03f);
-            Assert.NotEqual(Color.white, sprite.color);
+            Assert.Equal(tint * Color.Lerp(Color.white, Character.HotColor, Character.Hotness), sprite.color);
             hot.enabled = false;
             var heat = Character.Hotness;
             EngineLoop.Run(0.9f);

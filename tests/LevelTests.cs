@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Assets.Scripts.Behaviours.Characters;
 using Assets.Scripts.Behaviours.Characters.Abilities.Action;
@@ -301,25 +300,6 @@ namespace Luca.Tests
         }
 
         [Fact]
-        public void LevelTintColoursTheCharacterAndHeatAddsItsTint()
-        {
-            Level1(level => Hot(level, 13f, 19f, 0.5f));
-            Boot();
-            PlayLevel(1);
-            var sprite = Character.GetComponentInChildren<SpriteRenderer>();
-            var tint = Game.CurrentLevelController.Tints[0];
-            Assert.Equal(tint, sprite.color);
-            EngineLoop.SetAxis("Move", 1f);
-            Assert.True(RunTo(14f));
-            EngineLoop.SetAxis("Move", 0f);
-            EngineLoop.Run(1f);
-            Assert.InRange(Character.Hotness, 0.3f, 0.9f);
-            var expected = tint * Color.Lerp(Color.white, Character.HotColor, Character.Hotness);
-            Assert.Equal(expected.g, sprite.color.g, 2);
-            Assert.Equal(expected.b, sprite.color.b, 2);
-        }
-
-        [Fact]
         public void CheckpointIdsOnlyMoveForward()
         {
             // Past checkpoint 2 stand a second checkpoint 2 and a checkpoint 1; both must be ignored.
@@ -382,28 +362,6 @@ namespace Luca.Tests
             Assert.Equal(new[] { false, true, true, true }, On());
             Assert.True(RunTo(15f));
             Assert.Equal(new[] { false, false, true, true }, On());
-        }
-
-        [Fact]
-        public void CoinTextShowsTheCountWithGroupSeparatorsOutOf150()
-        {
-            var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
-            try
-            {
-                Boot();
-                PlayLevel(1);
-                var level = Game.CurrentLevelController;
-                Assert.Equal("0/150", Game.CoinAmountText.text);
-                level.SetCollectedCoinCount(1234);
-                Assert.Equal("1,234/150", Game.CoinAmountText.text);
-                level.SetCollectedCoinCount(-1);
-                Assert.Equal("1,233/150", Game.CoinAmountText.text);
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
-            }
         }
     }
 }

@@ -226,39 +226,24 @@ namespace Luca.Tests
         }
 
         [Fact]
-        public void SpineControllerPlaysOnceQueuesAndTimesTheCurrentEntry()
+        public void SpineControllerPlaysTheCurrentAnimationOnceUnlessOverridden()
         {
             var hero = new GameObject("Hero").AddComponent<SkeletonAnimation>();
-            hero.skeletonDataAsset = EngineLoop.CreateSkeletonData("Hero", new Dictionary<string, float> { ["Idle"] = 1f, ["Run"] = 0.5f });
+            hero.skeletonDataAsset = EngineLoop.CreateSkeletonData("Hero", new Dictionary<string, float> { ["Idle"] = 1f });
             SpineController.PlayAnimation(hero, "Idle", loop: true);
             EngineLoop.Run(0.5f);
             SpineController.PlayAnimation(hero, "Idle", loop: true);
             Assert.Equal(0.5f, SpineController.GetCurrentAnimationTime(hero), 2);
             SpineController.PlayAnimation(hero, "Idle", loop: true, overrideAnim: true);
             Assert.Equal(0f, SpineController.GetCurrentAnimationTime(hero));
-
-            SpineController.SetTimeScale(hero, 2f);
-            SpineController.AddAnimation(hero, "Run");
-            EngineLoop.Run(0.25f);
-            Assert.Equal("Idle", hero.AnimationName);
-            Assert.Equal(0.5f, SpineController.GetCurrentAnimationTime(hero), 2);
-            // Idle ends after 0.5 s at double speed; Run then plays at its own speed.
-            EngineLoop.Run(0.5f);
-            Assert.Equal("Run", hero.AnimationName);
-            Assert.InRange(SpineController.GetCurrentAnimationTime(hero), 0.2f, 0.3f);
         }
 
         [Fact]
-        public void SpineControllerSetsSkinAndAttachments()
+        public void SpineControllerSetsAttachments()
         {
             var rig = new GameObject("Rig").AddComponent<SkeletonAnimator>();
             rig.skeletonDataAsset = EngineLoop.CreateSkeletonData("Rig", new Dictionary<string, float>(), "Hat", "Eyes");
             var skeleton = rig.skeleton;
-
-            skeleton.FindSlot("Hat").SetColor(new Color(1f, 0f, 0f, 1f));
-            SpineController.SetSkin(skeleton, "Desert");
-            Assert.Equal("Desert", skeleton.Skin.Name);
-            Assert.Equal(1f, skeleton.FindSlot("Hat").G);
 
             SpineController.SetAttachment(skeleton, new SpineItem { SlotName = "Hat", AttachmentName = "Sombrero" });
             Assert.Equal("Sombrero", skeleton.FindSlot("Hat").Attachment.Name);

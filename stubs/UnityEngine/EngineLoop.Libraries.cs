@@ -17,6 +17,13 @@ namespace UnityEngine
         /// <summary>Holds or releases a button action of player 0 (e.g. "Jump", "SuperSpeed", "LookAround"); the game sees it from the next frame on.</summary>
         public static void SetButton(string actionName, bool isPressed) => ReInput.players.Player.SetButton(actionName, isPressed);
 
+        /// <summary>Holds or releases a keyboard key (e.g. LeftShift); Input.GetKey answers it at once.</summary>
+        public static void SetKey(KeyCode key, bool isHeld)
+        {
+            if (isHeld) Input._heldKeys.Add(key);
+            else Input._heldKeys.Remove(key);
+        }
+
         /// <summary>Puts a finger on the touch joystick, or lifts it.</summary>
         public static void SetJoystickPointer(TouchJoystick joystick, bool hasPointer) => joystick.hasPointer = hasPointer;
 

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -24,6 +25,13 @@ namespace UnityEngine
 
         /// <summary>Scenes are built in code by the host; the builder runs when the scene is loaded.</summary>
         public static void RegisterScene(string sceneName, Action build) => Scenes.Register(sceneName, build);
+
+        /// <summary>Assigns an event's persistent listeners, as a scene's file does; GetPersistentEventCount counts them.</summary>
+        public static void SetPersistentListeners(UnityEvent unityEvent, params UnityAction[] calls)
+        {
+            unityEvent._persistentListeners.Clear();
+            unityEvent._persistentListeners.AddRange(calls);
+        }
 
         /// <summary>
         /// A prefab asset root: it never wakes and belongs to no scene. Parent children to it before adding their
@@ -108,6 +116,7 @@ namespace UnityEngine
             _fixedAccumulator = 0f;
             Exceptions.Clear();
             LastOpenedUrl = null;
+            Input._heldKeys.Clear();
             Scenes.Reset();
             Coroutines.Reset();
             Physics.Reset();

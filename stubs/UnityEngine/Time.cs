@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine's Time, Debug, Application, Screen and Input: frame clocks, console logging, a 1920x1080 screen.
+// Stand-in for UnityEngine's Time, Debug, Application, Screen and Input: frame clocks, console logging, a 1920x1080 screen, the keys the host holds.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -68,7 +69,10 @@ namespace UnityEngine
 
     public static class Input
     {
-        /// <summary>There is no keyboard here; game input goes through Rewired.</summary>
-        public static bool GetKey(KeyCode key) => false;
+        /// <summary>The keys the host holds (EngineLoop.SetKey); game input goes through Rewired.</summary>
+        internal static readonly HashSet<KeyCode> _heldKeys = new HashSet<KeyCode>();
+
+        /// <summary>True while the key is held.</summary>
+        public static bool GetKey(KeyCode key) => _heldKeys.Contains(key);
     }
 }

@@ -115,8 +115,12 @@ namespace Example
             return sprite;
         }
 
-        /// <summary>Clicks the active button of that name, as a tap would.</summary>
-        public static void Click(string buttonName) => GameObject.Find(buttonName).GetComponent<Button>().onClick.Invoke();
+        /// <summary>Clicks the button of that name, as a tap would: only an active and enabled button takes it.</summary>
+        public static void Click(string buttonName)
+        {
+            var button = GameObject.Find(buttonName)?.GetComponent<Button>();
+            if (button && button.isActiveAndEnabled) button.onClick.Invoke();
+        }
 
         /// <summary>Sets a private [SerializeField] field, as the inspector does.</summary>
         public static void SetSerialized(object target, string field, object value) =>
@@ -129,6 +133,14 @@ namespace Example
             var button = go.AddComponent<Button>();
             if (onClick != null) button.onClick.AddListener(onClick);
             return button;
+        }
+
+        /// <summary>A slider whose value-changed event calls the handler, as the scenes wire them.</summary>
+        private static Slider MakeSlider(GameObject parent, string name, UnityAction onValueChanged)
+        {
+            var slider = Add<Slider>(parent, name);
+            slider.onValueChanged.AddListener(value => onValueChanged());
+            return slider;
         }
 
         private static SkeletonDataAsset Skeleton(string name, params string[] animations) =>
@@ -338,6 +350,17 @@ namespace Example
             info.Container = Child(info.gameObject, "Container").transform;
             info.TextGameInfo = Add<TextMeshProUGUI>(info.Container.gameObject, "GameInfo");
             info.TextCompanyInfo = Add<TextMeshProUGUI>(info.Container.gameObject, "CompanyInfo");
+            MakeButton(info.Container.gameObject, "GameFacebookButton", info.Game_OnFacebookButtonPressed);
+            MakeButton(info.Container.gameObject, "GameInstagramButton", info.Game_OnInstagramButtonPressed);
+            MakeButton(info.Container.gameObject, "GameTwitterButton", info.Game_OnTwitterButtonPressed);
+            MakeButton(info.Container.gameObject, "GameWebsiteButton", info.Game_OnWebsiteButtonPressed);
+            MakeButton(info.Container.gameObject, "CompanyFacebookButton", info.Company_OnFacebookButtonPressed);
+            MakeButton(info.Container.gameObject, "CompanyInstagramButton", info.Company_OnInstagramButtonPressed);
+            MakeButton(info.Container.gameObject, "CompanyTwitterButton", info.Company_OnTwitterButtonPressed);
+            MakeButton(info.Container.gameObject, "CompanyYoutubeButton", info.Company_OnYoutubeButtonPressed);
+            MakeButton(info.Container.gameObject, "CompanyWebsiteButton", info.Company_OnWebsiteButtonPressed);
+            MakeButton(info.Container.gameObject, "PrivacyPolicyButton", info.OnPrivacyPolicyButtonPressed);
+            MakeButton(info.Container.gameObject, "TermsOfServiceButton", info.OnTermsOfServiceButtonPressed);
             popups.InfoPopupController = info;
 
             var reset = Add<ResetProgressPopupController>(popups.gameObject, "ResetProgressPopup", false);
@@ -346,6 +369,7 @@ namespace Example
             reset.TextWarning = Add<TextMeshProUGUI>(reset.Container.gameObject, "Warning");
             reset.TrashSkeletonGraphic = Add<SkeletonGraphic>(reset.Container.gameObject, "Trash");
             reset.TrashSkeletonGraphic.skeletonDataAsset = Skeleton("Trash", "cop_animation", "cop_animation_loop");
+            MakeButton(reset.Container.gameObject, "ResetProgressConfirmButton", reset.OnResetUserProgressButtonClicked);
             popups.ResetProgressPopupController = reset;
 
             var finish = Add<GameFinishPopupController>(popups.gameObject, "GameFinishPopup", false);
@@ -370,8 +394,8 @@ namespace Example
             pause.LoopAnimation = "Loop";
             pause.ExitAnimation = "Exit";
             Add<SkeletonGraphic>(pause.gameObject, "Board").skeletonDataAsset = Skeleton("Pause", "Entry", "Loop", "Exit");
-            pause.SoundSlider = Add<Slider>(pause.gameObject, "SoundSlider");
-            pause.MusicSlider = Add<Slider>(pause.gameObject, "MusicSlider");
+            pause.SoundSlider = MakeSlider(pause.gameObject, "SoundSlider", pause.SetEffectsVolume);
+            pause.MusicSlider = MakeSlider(pause.gameObject, "MusicSlider", pause.SetMusicVolume);
             MakeButton(pause.gameObject, "PauseMainMenuButton", pause.OnMainMenuButtonClicked);
             MakeButton(pause.gameObject, "ContinueButton", pause.OnContinueButtonClicked);
             MakeButton(pause.gameObject, "RestartButton", pause.OnRestartButtonClicked);
@@ -439,8 +463,8 @@ namespace Example
             panel.EntryAnimation = "Entry";
             panel.LoopAnimation = "Loop";
             panel.HiddenAnimation = "Hidden";
-            panel.SoundSlider = Add<Slider>(settings.gameObject, "SoundSlider");
-            panel.MusicSlider = Add<Slider>(settings.gameObject, "MusicSlider");
+            panel.SoundSlider = MakeSlider(settings.gameObject, "SoundSlider", panel.EffectVolumeValueChanged);
+            panel.MusicSlider = MakeSlider(settings.gameObject, "MusicSlider", panel.MusicVolumeValueChanged);
             panel.ButtonControlButton = MakeButton(settings.gameObject, "ButtonScheme", null);
             Child(panel.ButtonControlButton.gameObject, "Check");
             panel.AnalogControlButton = MakeButton(settings.gameObject, "AnalogScheme", null);

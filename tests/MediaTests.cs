@@ -191,12 +191,9 @@ namespace Luca.Tests
             bool MutePlays() => new[] { EffectAudioSourceTypes.GeneralLuca, EffectAudioSourceTypes.GeneralLuca2, EffectAudioSourceTypes.GeneralLuca3 }
                 .Any(t => audio.EffectAudioSources[t].isPlaying && audio.EffectAudioSources[t].clip == mute);
 
-            // The slider's On Value Changed event calls MusicVolumeValueChanged in the scene.
             panel.MusicSlider.value = 0.05f;
-            panel.MusicVolumeValueChanged();
             Assert.False(MutePlays());
             panel.MusicSlider.value = 0.04f;
-            panel.MusicVolumeValueChanged();
             Assert.True(MutePlays());
             Assert.Equal(0.04f, PlayerPrefs.GetFloat("Music"));
         }

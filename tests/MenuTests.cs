@@ -103,11 +103,8 @@ namespace Luca.Tests
             var click = GameObject.Find("ButtonClick").GetComponent<AudioSource>();
             Assert.True(music.isPlaying);
 
-            // The sliders' value-changed events call these handlers.
             panel.MusicSlider.value = 0.5f;
-            panel.MusicVolumeValueChanged();
             panel.SoundSlider.value = 0f;
-            panel.EffectVolumeValueChanged();
             Assert.Equal(0.5f, music.volume, 3);
             Assert.Equal(0.5f, PlayerPrefs.GetFloat("Music", 1f), 3);
             Assert.Equal(0f, PlayerPrefs.GetFloat("Effect", 1f), 3);
@@ -119,7 +116,6 @@ namespace Luca.Tests
             GameScenes.Click("SettingsButton");
             EngineLoop.Run(2f);
             panel.SoundSlider.value = 0.3f;
-            panel.EffectVolumeValueChanged();
             GameScenes.Click("SettingsBackButton");
             Assert.True(click.isPlaying);
             Assert.Equal(0.3f, click.volume, 3);
@@ -228,13 +224,12 @@ namespace Luca.Tests
             Assert.True(popup.gameObject.activeSelf);
             Assert.Equal(ScriptLocalization.Game_Reset_Progress, popup.TextWarning.text);
 
-            // The popup's reset button calls this handler.
-            popup.OnResetUserProgressButtonClicked();
+            GameScenes.Click("ResetProgressConfirmButton");
             Assert.Equal(ScriptLocalization.Game_Reset_Progress_ExtraCheck, popup.TextWarning.text);
             Assert.Equal(100, ObscuredPrefs.GetInt("LevelCoinAmount_1", 0));
             Assert.True(Pin(3).ButtonLevelPin.enabled);
 
-            popup.OnResetUserProgressButtonClicked();
+            GameScenes.Click("ResetProgressConfirmButton");
             Assert.False(ObscuredPrefs.HasKey("LevelCoinAmount_1"));
             Assert.False(ObscuredPrefs.HasKey("MaxAchievedLevelId"));
             Assert.Equal("0/150", Pin(1).CoinText.text);
@@ -261,8 +256,7 @@ namespace Luca.Tests
             EngineLoop.Run(1f);
             Assert.Equal("Loop", Animation(info));
 
-            // The popup's link buttons call these handlers.
-            info.Game_OnWebsiteButtonPressed();
+            GameScenes.Click("GameWebsiteButton");
             Assert.Equal("https://www.game.example", EngineLoop.LastOpenedUrl);
 
             CloseBoard(info.BoardController);

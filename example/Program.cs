@@ -61,8 +61,8 @@ namespace Example
             Press("Jump");
             EngineLoop.Run(0.25f);
             Say($"Double jumped, height {Character().transform.position.y:F2}");
-            RunTo(27f);
-            Say($"Checkpoint {game.CurrentLevelController.CheckPointController.GetAprropriateCheckpointItem().CheckpointId} reached, coins {game.CoinAmountText.text}");
+            if (!EngineLoop.RunUntil(() => game.CurrentLevelController.CheckPointController.GetAprropriateCheckpointItem().CheckpointId == 2, 5f)) return Fail("checkpoint 2 was never reached");
+            Say($"Checkpoint 2 reached at x {Character().transform.position.x:F1}, coins {game.CoinAmountText.text}");
 
             if (!EngineLoop.RunUntil(() => !Character().gameObject.activeSelf || Character().CurrentStatus == CharacterStatus.Dead || LoadingController.Instance.IsActive, 5f)) return Fail("the die point did not kill");
             EngineLoop.SetAxis("Move", 0f);

@@ -611,6 +611,13 @@ namespace Example
             hills.HorizontalRotation = HorizontalRotation.Left;
             hills.ParallaxSpeed = 50f;
             hills.ParallaxMultiplier = new Vector2(0.5f, 0f);
+
+            // The game's last level: its scene sends the level's end to the game's finish and the congratulation popup.
+            if (levelId == LevelCount)
+            {
+                var luca = Luca.Instance;
+                EngineLoop.SetPersistentListeners(level.OnLevelComplete, luca.GameController.FinishGame, luca.CommonUIController.PopupController.GameFinishPopupController.Show);
+            }
             return level;
         }
 

@@ -245,7 +245,7 @@ namespace Luca.Tests
         }
 
         [Fact]
-        public void InfoAndGameFinishPopupsOpen_OpenTheirLinks_CloseAfterTheExitAnimation()
+        public void InfoPopupOpens_OpensItsLinks_ClosesAfterTheExitAnimation_ReopensAsNew()
         {
             Boot();
             var popups = Luca.CommonUIController.PopupController;
@@ -266,19 +266,35 @@ namespace Luca.Tests
             EngineLoop.Run(0.5f);
             Assert.False(info.gameObject.activeSelf);
 
-            var finish = popups.GameFinishPopupController;
-            finish.Show();
+            GameScenes.Click("InfoButton");
+            Assert.True(info.Container.gameObject.activeSelf);
+            Assert.Equal("Entry", Animation(info));
+        }
+
+        [Fact]
+        public void FinishingTheLastLevelSavesIt_ShowsTheCongratulationPopupThatClosesAfterTheExitAnimation()
+        {
+            SaveProgress(GameScenes.LevelCount - 1);
+            Boot();
+            var finish = Luca.CommonUIController.PopupController.GameFinishPopupController;
+            PlayLevel(GameScenes.LevelCount);
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(RunTo(GameScenes.DiePointX - 2.5f));
+            Press("Jump");
+            Assert.True(EngineLoop.RunUntil(() => finish.gameObject.activeSelf, 10f), "the congratulation popup never showed");
+            EngineLoop.SetAxis("Move", 0f);
             Assert.True(finish.BoardController.gameObject.activeSelf);
             Assert.Equal(ScriptLocalization.Game_Congratulations, finish.TextFinishGameTitle.text);
             Assert.Equal(ScriptLocalization.Game_Finish_Desc, finish.TextFinishGameDesc.text);
+            Assert.Equal(GameScenes.LevelCount, Luca.UserData.MaxAchievedLevelId);
+            Assert.Equal(7, Luca.UserData.GetLevelCoinAmount(GameScenes.LevelCount));
+
+            Assert.True(EngineLoop.RunUntil(() => Luca.MainMenuController.isActiveAndEnabled && !LoadingController.Instance.IsActive, 20f), "the main menu never came back");
+            Assert.True(finish.gameObject.activeSelf);
             CloseBoard(finish.BoardController);
             Assert.True(finish.gameObject.activeSelf);
             EngineLoop.Run(1f);
             Assert.False(finish.gameObject.activeSelf);
-
-            finish.Show();
-            Assert.True(finish.Container.gameObject.activeSelf);
-            Assert.Equal("Entry", Animation(finish));
         }
 
         [Fact]

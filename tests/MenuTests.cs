@@ -238,6 +238,10 @@ namespace Luca.Tests
             EngineLoop.Run(1f);
             Assert.False(popup.gameObject.activeSelf);
 
+            // A locked pin takes no tap.
+            GameScenes.Click("LevelPinItem-2");
+            Assert.False(EngineLoop.RunUntil(() => LoadingController.Instance.IsActive, 5f));
+
             // The game's controls still follow the scheme buttons after the reset.
             GameScenes.Click("ButtonScheme");
             Assert.True(Game.ArrowButtonsParent.activeSelf);

@@ -184,7 +184,6 @@ namespace Luca.Tests
             EngineLoop.Run(2f);
             var panel = Luca.SettingsController.GetComponent<SettingsPanelController>();
             panel.MusicSlider.value = 0.7f;
-            panel.MusicVolumeValueChanged(); // slider wiring: issue 12
             Assert.True(Music(MusicAudioSourceTypes.MainMenu).isPlaying);
             Assert.Equal(0.7f, Music(MusicAudioSourceTypes.MainMenu).volume, 3);
             Assert.False(Music(MusicAudioSourceTypes.InGameBackAmbiance).isPlaying);
@@ -202,12 +201,9 @@ namespace Luca.Tests
             bool MutePlays() => new[] { EffectAudioSourceTypes.GeneralLuca, EffectAudioSourceTypes.GeneralLuca2, EffectAudioSourceTypes.GeneralLuca3 }
                 .Any(t => audio.EffectAudioSources[t].isPlaying && audio.EffectAudioSources[t].clip == mute);
 
-            // The slider's On Value Changed event calls MusicVolumeValueChanged in the scene.
             panel.MusicSlider.value = 0.05f;
-            panel.MusicVolumeValueChanged();
             Assert.False(MutePlays());
             panel.MusicSlider.value = 0.04f;
-            panel.MusicVolumeValueChanged();
             Assert.True(MutePlays());
             Assert.Equal(0.04f, PlayerPrefs.GetFloat("Music"));
         }

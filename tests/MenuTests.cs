@@ -103,11 +103,8 @@ namespace Luca.Tests
             var click = GameObject.Find("ButtonClick").GetComponent<AudioSource>();
             Assert.True(music.isPlaying);
 
-            // The sliders' value-changed events call these handlers.
             panel.MusicSlider.value = 0.5f;
-            panel.MusicVolumeValueChanged();
             panel.SoundSlider.value = 0f;
-            panel.EffectVolumeValueChanged();
             Assert.Equal(0.5f, music.volume, 3);
             Assert.Equal(0.5f, PlayerPrefs.GetFloat("Music", 1f), 3);
             Assert.Equal(0f, PlayerPrefs.GetFloat("Effect", 1f), 3);
@@ -119,7 +116,6 @@ namespace Luca.Tests
             GameScenes.Click("SettingsButton");
             EngineLoop.Run(2f);
             panel.SoundSlider.value = 0.3f;
-            panel.EffectVolumeValueChanged();
             GameScenes.Click("SettingsBackButton");
             Assert.True(click.isPlaying);
             Assert.Equal(0.3f, click.volume, 3);
@@ -228,13 +224,12 @@ namespace Luca.Tests
             Assert.True(popup.gameObject.activeSelf);
             Assert.Equal(ScriptLocalization.Game_Reset_Progress, popup.TextWarning.text);
 
-            // The popup's reset button calls this handler.
-            popup.OnResetUserProgressButtonClicked();
+            GameScenes.Click("ResetProgressConfirmButton");
             Assert.Equal(ScriptLocalization.Game_Reset_Progress_ExtraCheck, popup.TextWarning.text);
             Assert.Equal(100, ObscuredPrefs.GetInt("LevelCoinAmount_1", 0));
             Assert.True(Pin(3).ButtonLevelPin.enabled);
 
-            popup.OnResetUserProgressButtonClicked();
+            GameScenes.Click("ResetProgressConfirmButton");
             Assert.False(ObscuredPrefs.HasKey("LevelCoinAmount_1"));
             Assert.False(ObscuredPrefs.HasKey("MaxAchievedLevelId"));
             Assert.Equal("0/150", Pin(1).CoinText.text);
@@ -242,6 +237,10 @@ namespace Luca.Tests
             Assert.False(Pin(3).ButtonLevelPin.enabled);
             EngineLoop.Run(1f);
             Assert.False(popup.gameObject.activeSelf);
+
+            // A locked pin takes no tap.
+            GameScenes.Click("LevelPinItem-2");
+            Assert.False(EngineLoop.RunUntil(() => LoadingController.Instance.IsActive, 5f));
 
             // The game's controls still follow the scheme buttons after the reset.
             GameScenes.Click("ButtonScheme");
@@ -251,13 +250,13 @@ namespace Luca.Tests
             // A reset keeps the chosen scheme.
             GameScenes.Click("ResetProgressButton");
             EngineLoop.Run(1f);
-            popup.OnResetUserProgressButtonClicked();
-            popup.OnResetUserProgressButtonClicked();
+            GameScenes.Click("ResetProgressConfirmButton");
+            GameScenes.Click("ResetProgressConfirmButton");
             Assert.Equal(ControlScheme.Button, Luca.UserData.CurrentControlScheme);
         }
 
         [Fact]
-        public void InfoAndGameFinishPopupsOpen_OpenTheirLinks_CloseAfterTheExitAnimation()
+        public void InfoPopupOpens_OpensItsLinks_ClosesAfterTheExitAnimation_ReopensAsNew()
         {
             Boot();
             var popups = Luca.CommonUIController.PopupController;
@@ -268,8 +267,7 @@ namespace Luca.Tests
             EngineLoop.Run(1f);
             Assert.Equal("Loop", Animation(info));
 
-            // The popup's link buttons call these handlers.
-            info.Game_OnWebsiteButtonPressed();
+            GameScenes.Click("GameWebsiteButton");
             Assert.Equal("https://www.game.example", EngineLoop.LastOpenedUrl);
 
             CloseBoard(info.BoardController);
@@ -279,19 +277,35 @@ namespace Luca.Tests
             EngineLoop.Run(0.5f);
             Assert.False(info.gameObject.activeSelf);
 
-            var finish = popups.GameFinishPopupController;
-            finish.Show();
+            GameScenes.Click("InfoButton");
+            Assert.True(info.Container.gameObject.activeSelf);
+            Assert.Equal("Entry", Animation(info));
+        }
+
+        [Fact]
+        public void FinishingTheLastLevelSavesIt_ShowsTheCongratulationPopupThatClosesAfterTheExitAnimation()
+        {
+            SaveProgress(GameScenes.LevelCount - 1);
+            Boot();
+            var finish = Luca.CommonUIController.PopupController.GameFinishPopupController;
+            PlayLevel(GameScenes.LevelCount);
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(RunTo(GameScenes.DiePointX - 2.5f));
+            Press("Jump");
+            Assert.True(EngineLoop.RunUntil(() => finish.gameObject.activeSelf, 10f), "the congratulation popup never showed");
+            EngineLoop.SetAxis("Move", 0f);
             Assert.True(finish.BoardController.gameObject.activeSelf);
             Assert.Equal(ScriptLocalization.Game_Congratulations, finish.TextFinishGameTitle.text);
             Assert.Equal(ScriptLocalization.Game_Finish_Desc, finish.TextFinishGameDesc.text);
+            Assert.Equal(GameScenes.LevelCount, Luca.UserData.MaxAchievedLevelId);
+            Assert.Equal(7, Luca.UserData.GetLevelCoinAmount(GameScenes.LevelCount));
+
+            Assert.True(EngineLoop.RunUntil(() => Luca.MainMenuController.isActiveAndEnabled && !LoadingController.Instance.IsActive, 20f), "the main menu never came back");
+            Assert.True(finish.gameObject.activeSelf);
             CloseBoard(finish.BoardController);
             Assert.True(finish.gameObject.activeSelf);
             EngineLoop.Run(1f);
             Assert.False(finish.gameObject.activeSelf);
-
-            finish.Show();
-            Assert.True(finish.Container.gameObject.activeSelf);
-            Assert.Equal("Entry", Animation(finish));
         }
 
         [Fact]

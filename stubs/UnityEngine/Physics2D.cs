@@ -1,5 +1,6 @@
-// Stand-in for Unity's 2D physics, kept plain: bodies fall and move with their velocity, dynamic circles are pushed out of
-// solid axis-aligned boxes, overlaps raise trigger and collision messages, and overlap queries answer from collider shapes.
+// Stand-in for Unity's 2D physics, kept plain: bodies fall and move with their velocity, dynamic circles and boxes are pushed
+// out of solid axis-aligned boxes (a box with a dynamic body of its own is pushed back by its share), overlaps raise trigger
+// and collision messages, and overlap queries answer from collider shapes. Nothing rotates.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -194,6 +195,7 @@ namespace UnityEngine
     internal static class Physics
     {
         private const float ContactSlop = 0.01f;
+        private const float Friction = 0.4f;
         private static Dictionary<(int, int), Pair> _triggers = new Dictionary<(int, int), Pair>();
         private static Dictionary<(int, int), Pair> _contacts = new Dictionary<(int, int), Pair>();
 
@@ -248,11 +250,11 @@ namespace UnityEngine
             var solidBoxes = colliders.OfType<BoxCollider2D>().Where(b => !b.isTrigger).ToList();
             foreach (var body in bodies.Where(b => b.bodyType == RigidbodyType2D.Dynamic && !b._sleeping))
             {
-                foreach (var circle in colliders.OfType<CircleCollider2D>().Where(c => !c.isTrigger && c.attachedRigidbody == body))
+                foreach (var shape in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == body))
                 {
                     for (int pass = 0; pass < 2; pass++)
                     {
-                        foreach (var box in solidBoxes.Where(b => b.attachedRigidbody != body)) PushOut(body, circle, box);
+                        foreach (var box in solidBoxes.Where(b => b.attachedRigidbody != body)) PushOut(body, shape, box);
                     }
                 }
             }
@@ -302,32 +304,63 @@ namespace UnityEngine
             return new Vector2(Mathf.Clamp(point.x, center.x - half.x, center.x + half.x), Mathf.Clamp(point.y, center.y - half.y, center.y + half.y));
         }
 
-        /// <summary>Moves the body's circle out of the box along the shortest way and removes its velocity into the box.</summary>
-        private static void PushOut(Rigidbody2D body, CircleCollider2D circle, BoxCollider2D box)
+        /// <summary>
+        /// Moves the body's shape out of the box along the shortest way and removes their velocity into each other; a box with a
+        /// dynamic body of its own takes its share by mass. A box slides against the friction of what it rests on (Unity's
+        /// default, 0.4); circles would roll, so they keep their speed along the surface.
+        /// </summary>
+        private static void PushOut(Rigidbody2D body, Collider2D shape, BoxCollider2D box)
         {
-            Vector2 center = circle.Center, boxCenter = box.Center, half = box.HalfExtents;
-            float radius = circle.WorldRadius;
-            var closest = ClosestPoint(box, center);
-            var delta = center - closest;
-            Vector2 normal;
-            float depth;
+            if (!Penetration(shape, box, out var normal, out var depth)) return;
+            var other = box.attachedRigidbody;
+            var moving = other != null && other.bodyType == RigidbodyType2D.Dynamic;
+            var share = moving ? other.mass / (body.mass + other.mass) : 1f;
+            body.transform.position += (Vector3)(normal * depth * share);
+            if (moving) other.transform.position -= (Vector3)(normal * depth * (1f - share));
+            var relative = body.velocity - (moving ? other.velocity : Vector2.zero);
+            var into = Vector2.Dot(relative, normal);
+            if (into >= 0f) return;
+            var change = normal * into;
+            if (shape is BoxCollider2D)
+            {
+                var tangent = new Vector2(-normal.y, normal.x);
+                var slide = Vector2.Dot(relative, tangent);
+                change += tangent * Math.Sign(slide) * Math.Min(Math.Abs(slide), Friction * -into);
+            }
+            body.velocity -= change * share;
+            if (moving) other.velocity += change * (1f - share);
+        }
+
+        /// <summary>How deep the circle or box is in the box and the way out of it (from the box toward the shape).</summary>
+        private static bool Penetration(Collider2D shape, BoxCollider2D box, out Vector2 normal, out float depth)
+        {
+            Vector2 center = shape.Center, boxCenter = box.Center, half = box.HalfExtents;
+            normal = Vector2.zero;
+            depth = 0f;
+            if (shape is BoxCollider2D)
+            {
+                var own = shape.HalfExtents;
+                float x = own.x + half.x - Math.Abs(center.x - boxCenter.x), y = own.y + half.y - Math.Abs(center.y - boxCenter.y);
+                if (x <= 0f || y <= 0f) return false;
+                normal = x < y ? new Vector2(center.x < boxCenter.x ? -1f : 1f, 0f) : new Vector2(0f, center.y < boxCenter.y ? -1f : 1f);
+                depth = Math.Min(x, y);
+                return true;
+            }
+            float radius = ((CircleCollider2D)shape).WorldRadius;
+            var delta = center - ClosestPoint(box, center);
             if (delta.magnitude > 1e-6f)
             {
-                if (delta.magnitude >= radius) return;
+                if (delta.magnitude >= radius) return false;
                 normal = delta.normalized;
                 depth = radius - delta.magnitude;
+                return true;
             }
-            else
-            {
-                var distances = new[] { center.x - (boxCenter.x - half.x), boxCenter.x + half.x - center.x, center.y - (boxCenter.y - half.y), boxCenter.y + half.y - center.y };
-                var normals = new[] { new Vector2(-1f, 0f), new Vector2(1f, 0f), new Vector2(0f, -1f), new Vector2(0f, 1f) };
-                int side = Array.IndexOf(distances, distances.Min());
-                normal = normals[side];
-                depth = distances[side] + radius;
-            }
-            body.transform.position += (Vector3)(normal * depth);
-            var into = Vector2.Dot(body.velocity, normal);
-            if (into < 0f) body.velocity -= normal * into;
+            var distances = new[] { center.x - (boxCenter.x - half.x), boxCenter.x + half.x - center.x, center.y - (boxCenter.y - half.y), boxCenter.y + half.y - center.y };
+            var normals = new[] { new Vector2(-1f, 0f), new Vector2(1f, 0f), new Vector2(0f, -1f), new Vector2(0f, 1f) };
+            int side = Array.IndexOf(distances, distances.Min());
+            normal = normals[side];
+            depth = distances[side] + radius;
+            return true;
         }
 
         private static void SendTrigger(Pair pair, string message)

@@ -23,6 +23,7 @@ using Assets.Scripts.Controllers.GameLoader;
 using Assets.Scripts.Controllers.Information;
 using Assets.Scripts.Controllers.Input;
 using Assets.Scripts.Controllers.Level;
+using Assets.Scripts.Controllers.Level.CameraZone;
 using Assets.Scripts.Controllers.Level.CheckPoint;
 using Assets.Scripts.Controllers.Level.EnvironmentObjects;
 using Assets.Scripts.Controllers.Level.LevelPart;
@@ -41,15 +42,22 @@ using Assets.Scripts.Controllers.UI.Popup.ResetProgress;
 using Assets.Scripts.Controllers.UI.Tutorial;
 using Assets.Scripts.Controllers.UI.Tutorial.SkillTutorial;
 using Assets.Scripts.Controllers.Window;
+using Assets.Scripts.Helpers.ChainableEventSystem;
 using Assets.Scripts.Helpers.Visual;
+using Assets.Scripts.Helpers.Visual.Tint;
 using Assets.Scripts.Models.Character;
 using Assets.Scripts.Models.Common;
 using Assets.Scripts.Models.Game.Collidable;
+using Assets.Scripts.Models.Game.Collidable.Barrel;
+using Assets.Scripts.Models.Game.Collidable.Obstacle.Box;
+using Assets.Scripts.Models.Level.CameraZone;
 using Assets.Scripts.Models.Level.Coin;
 using Assets.Scripts.Models.Level.CheckPoint;
 using Assets.Scripts.Models.Level.DiePoint;
+using Assets.Scripts.Models.Level.Ghost;
 using Assets.Scripts.Models.Level.LevelPart;
 using Assets.Scripts.Models.Level.Parallax;
+using Assets.Scripts.Models.Level.UpgradeCoin;
 using Assets.Scripts.Models.LevelSelect.LevelPin;
 using Assets.Scripts.Models.Particle.ParticleItem;
 using Assets.Scripts.Models.Particle.ParticleSpawn;
@@ -73,8 +81,10 @@ namespace Example
 
         public const int CharacterLayer = 8;
         public const int TriggerLayer = 9;
+        public const int ObstacleLayer = 10;
         public const int GroundLayer = 11;
         public const int WallLayer = 12;
+        public const int LoopRollGroundLayer = 14;
 
         /// <summary>Where level 1's checkpoints and the die point stand; every level is built the same way.</summary>
         public static readonly float[] CheckpointX = { 0f, 20f, 50f };
@@ -525,7 +535,9 @@ namespace Example
 
         /// <summary>
         /// A small level as input: flat ground with a wall at each end, coins along the way, checkpoints 1..final,
-        /// a die point between the last two, two level parts and the "LevelParallax" object.
+        /// a die point between the last two, two level parts and the "LevelParallax" object. Some levels hold more:
+        /// 2 ability locks, a voice trigger, an upgrade coin, tinted objects and a shaped view; 3 four level parts,
+        /// a camera zone, a pushable box and a ghost area; 5 a barrel spawn; 6 a climbing wall; 7 a crate and a loop.
         /// </summary>
         public static LevelController BuildLevel(int levelId)
         {
@@ -547,12 +559,8 @@ namespace Example
             Solid(root, "RightWall", new Vector2(70.5f, 5f), new Vector2(1f, 10f), WallLayer);
 
             level.LevelPartController = Add<LevelPartController>(root, "LevelParts", false);
-            for (int partId = 1; partId <= 2; partId++)
-            {
-                var part = Trigger(level.LevelPartController.gameObject, $"Part{partId}", new Vector2(partId * 40f - 50f, 5f), new Vector2(40f, 12f)).AddComponent<LevelPartItem>();
-                part.LevelPartId = partId;
-                part.TransformParticles = Child(part.gameObject, "Particles").transform;
-            }
+            if (levelId == 3) LevelParts(level, 4, 6f, -1f);
+            else LevelParts(level, 2, 40f, -10f);
 
             level.CheckPointController = Add<CheckPointController>(root, "CheckPoints");
             for (int i = 0; i < CheckpointX.Length; i++)
@@ -581,6 +589,32 @@ namespace Example
 
             Trigger(root, "DiePoint", new Vector2(DiePointX, 0.25f), new Vector2(1f, 0.5f)).AddComponent<DiePointItem>();
 
+            switch (levelId)
+            {
+                case 2:
+                    AbilityLocks(level, 1 << (int)CharacterAbilityTypes.DoubleJump | 1 << (int)CharacterAbilityTypes.WallJump);
+                    VoiceTrigger(level, 8f, VoiceTriggerType.TrainStation);
+                    UpgradeCoin(level, 23f, CharacterAbilityTypes.WallJump);
+                    TintedObjects(level, new Color(0.2f, 0.4f, 0.6f, 1f));
+                    ShapedView(level);
+                    break;
+                case 3:
+                    CameraZone(level, 10f, 8f, new Vector2(0f, 5f));
+                    PushableBox(level, 23f);
+                    GhostArea(level, -5f);
+                    break;
+                case 5:
+                    BarrelSpawn(level, 14f);
+                    break;
+                case 6:
+                    Solid(root, "ClimbWall", new Vector2(5f, 1.5f), new Vector2(1f, 3f), WallLayer);
+                    break;
+                case 7:
+                    Solid(root, "Crate", new Vector2(3f, 0.5f), new Vector2(1f, 1f), ObstacleLayer);
+                    Solid(root, "Loop", new Vector2(-5f, 1f), new Vector2(1f, 2f), LoopRollGroundLayer);
+                    break;
+            }
+
             var parallax = new GameObject("LevelParallax").AddComponent<LevelParallaxController>();
             parallax.LiteModeParallaxItems = new List<LevelParallaxItem>();
             var hills = Add<LevelParallaxItem>(parallax.gameObject, "Hills");
@@ -588,6 +622,119 @@ namespace Example
             hills.ParallaxSpeed = 50f;
             hills.ParallaxMultiplier = new Vector2(0.5f, 0f);
             return level;
+        }
+
+        /// <summary>Level parts of the given width side by side, the first centred at firstX.</summary>
+        private static void LevelParts(LevelController level, int count, float width, float firstX)
+        {
+            for (int partId = 1; partId <= count; partId++)
+            {
+                var part = Trigger(level.LevelPartController.gameObject, $"Part{partId}", new Vector2(firstX + (partId - 1) * width, 5f), new Vector2(width, 12f)).AddComponent<LevelPartItem>();
+                part.LevelPartId = partId;
+                part.TransformParticles = Child(part.gameObject, "Particles").transform;
+            }
+        }
+
+        /// <summary>The first checkpoint locks these abilities; the next ones lock none, so reaching checkpoint 2 frees them.</summary>
+        private static void AbilityLocks(LevelController level, int lockFlags) =>
+            level.CheckPointController.GetComponentsInChildren<CheckPointItem>().Single(c => c.CheckpointId == 1).AbilityLockFlags = lockFlags;
+
+        private static void VoiceTrigger(LevelController level, float x, VoiceTriggerType type) =>
+            Trigger(level.gameObject, "VoiceTrigger", new Vector2(x, 5f), new Vector2(1f, 10f)).AddComponent<VoiceTriggerController>().VoiceTriggerType = type;
+
+        private static void UpgradeCoin(LevelController level, float x, CharacterAbilityTypes ability)
+        {
+            var coin = Child(level.gameObject, "UpgradeCoin");
+            coin.layer = TriggerLayer;
+            coin.transform.position = new Vector3(x, 1f, 0f);
+            coin.AddComponent<SpriteRenderer>();
+            var item = coin.AddComponent<UpgradeCoinItem>();
+            coin.GetComponent<CircleCollider2D>().isTrigger = true;
+            item.CharacterAbilityType = ability;
+            item.UpgradeCoinParticle = Child(coin, "Particle", false);
+        }
+
+        /// <summary>A second palette colour, taken by a flower bed's sprite and by a villager's head and arms.</summary>
+        private static void TintedObjects(LevelController level, Color second)
+        {
+            level.Tints = new[] { level.Tints[0], second };
+            var flowers = Child(level.gameObject, "Flowers");
+            flowers.transform.position = new Vector3(6f, 0.5f, 1f);
+            var tinted = flowers.AddComponent<TintedRendererObject>();
+            tinted.Renderers = new Renderer[] { flowers.AddComponent<SpriteRenderer>() };
+            tinted.TintId = 1;
+            var villager = Child(level.gameObject, "Villager");
+            villager.transform.position = new Vector3(16f, 1f, 1f);
+            var animator = villager.AddComponent<SkeletonAnimator>();
+            animator.skeletonDataAsset = EngineLoop.CreateSkeletonData("Villager", new Dictionary<string, float>(), "Head", "ArmLeft", "ArmRight", "Body");
+            var spineTint = villager.AddComponent<SpineTintObject>();
+            spineTint.Skeleton = animator;
+            spineTint.Slots = new[] { "Head" };
+            spineTint.ContainsCheckedSlots = new[] { "Arm" };
+            spineTint.TintId = 1;
+        }
+
+        /// <summary>The view's floor rises to -2 at the start and falls to -10 past x 14, where the ceiling drops to 5.</summary>
+        private static void ShapedView(LevelController level)
+        {
+            level.CameraBounds.YBoundCurve = new AnimationCurve(new Keyframe(0f, -2f), new Keyframe(0.2f, -2f), new Keyframe(0.3f, -10f), new Keyframe(1f, -10f));
+            level.UpperCameraBounds.YBoundCurve = new AnimationCurve(new Keyframe(0f, 14f), new Keyframe(0.2f, 14f), new Keyframe(0.3f, 5f), new Keyframe(1f, 5f));
+        }
+
+        private static void CameraZone(LevelController level, float x, float zoom, Vector2 offset)
+        {
+            var zones = Add<CameraZoneController>(level.gameObject, "CameraZones");
+            var zone = Trigger(zones.gameObject, "Zone", new Vector2(x, 5f), new Vector2(4f, 10f)).AddComponent<CameraZone>();
+            zone.ZoomLevel = zoom;
+            zone.Offset = offset;
+        }
+
+        /// <summary>A box standing on the ground, among the environment objects that checkpoints record.</summary>
+        private static void PushableBox(LevelController level, float x)
+        {
+            var box = Child(level.EnvironmentObjectsController.gameObject, "Box");
+            box.layer = ObstacleLayer;
+            box.transform.position = new Vector3(x, 0.5f, 0f);
+            box.AddComponent<BaseBoxObstacleItem>();
+            box.AddComponent<SpriteRenderer>();
+        }
+
+        /// <summary>
+        /// After a second in the area the ghost appears and replays its chain: a run to the left, then a jump. The events
+        /// reach the ghost the area spawns under itself.
+        /// </summary>
+        private static void GhostArea(LevelController level, float x)
+        {
+            var go = Trigger(level.gameObject, "GhostArea", new Vector2(x, 2f), new Vector2(6f, 4f));
+            var area = go.AddComponent<GhostArea>();
+            area.TriggerDuration = 1f;
+            BaseCharacterBehaviour Ghost() => area.GetComponentInChildren<BaseCharacterBehaviour>();
+            var chain = go.GetComponent<EventHolderChainer>();
+            chain.Events.Add(ChainedEvent(1f, () => Ghost().GetComponent<MoveAbility>().MovementAxisOverride = -1f));
+            chain.Events.Add(ChainedEvent(0.3f, () => Ghost().ApplyVerticalVelocity(Ghost().CurrentJumpHeight)));
+        }
+
+        private static EventHolderChainer.ChainedEvent ChainedEvent(float duration, UnityAction action)
+        {
+            var chained = new EventHolderChainer.ChainedEvent { Event = new UnityEvent(), Duration = duration };
+            chained.Event.AddListener(action);
+            return chained;
+        }
+
+        /// <summary>Barrels leave every half second and roll left at the hero for two seconds.</summary>
+        private static void BarrelSpawn(LevelController level, float x)
+        {
+            var spawn = Add<BarrelSpawn>(level.gameObject, "BarrelSpawn");
+            spawn.transform.position = new Vector3(x, 0.5f, 0f);
+            spawn.Container = spawn.transform;
+            spawn.Rate = 0.5f;
+            spawn.BarrelPrefab = EngineLoop.Prefab("Barrel");
+            spawn.BarrelPrefab.AddComponent<Rigidbody2D>();
+            spawn.BarrelPrefab.AddComponent<CircleCollider2D>();
+            var barrel = spawn.BarrelPrefab.AddComponent<Barrel>();
+            barrel.Speed = 4f;
+            barrel.Acceleration = 20f;
+            barrel.Lifetime = 2f;
         }
 
         public static BoxCollider2D Solid(GameObject parent, string name, Vector2 center, Vector2 size, int layer)

@@ -1,20 +1,17 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Behaviours.Characters;
-using Assets.Scripts.Behaviours.Characters.LucaCharacter;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.UI.Common.Board;
 using Assets.Scripts.Controllers.UI.Tutorial;
 using Assets.Scripts.Helpers.ChainableEventSystem;
 using Assets.Scripts.Models.Level.Ghost;
-using Assets.Scripts.Models.Level.UpgradeCoin;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Example;
 using I2.Loc;
 using LucaDll.Helpers.Enums;
 using Rewired.ComponentControls;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
@@ -22,14 +19,13 @@ namespace Luca.Tests
 {
     public class CharacterTests : GameTest
     {
-        private const float WallFaceX = 4.5f;
-
-        /// <summary>Level 1 with a wall on the wall layer whose face the character meets at x 4 running right.</summary>
-        private static void AddWall() => EngineLoop.RegisterScene("Level1", () =>
+        /// <summary>Level 6, whose climbing wall the character meets at x 4 running right.</summary>
+        private static void PlayClimbWallLevel()
         {
-            var level = GameScenes.BuildLevel(1);
-            GameScenes.Solid(level.gameObject, "ClimbWall", new Vector2(WallFaceX + 0.5f, 5f), new Vector2(1f, 10f), GameScenes.WallLayer);
-        });
+            Unlock(5);
+            Boot();
+            PlayLevel(6);
+        }
 
         private static void Hold(string action, float value, float seconds)
         {
@@ -85,9 +81,7 @@ namespace Luca.Tests
         [Fact]
         public void WallStickAndWallJump()
         {
-            AddWall();
-            Boot();
-            PlayLevel(1);
+            PlayClimbWallLevel();
 
             JumpOntoWall();
             Assert.True(EngineLoop.RunUntil(() => Character.CurrentStatus == CharacterStatus.Slide, 2f));
@@ -207,24 +201,14 @@ namespace Luca.Tests
         [Fact]
         public void UpgradeCoinShowsTheSkillTutorialAfterTwoSeconds_ClosingItBringsTheGameUIBack()
         {
-            EngineLoop.RegisterScene("Level1", () =>
-            {
-                var level = GameScenes.BuildLevel(1);
-                var coin = GameScenes.Child(level.gameObject, "UpgradeCoin");
-                coin.layer = GameScenes.TriggerLayer;
-                coin.transform.position = new Vector3(2f, 1f, 0f);
-                coin.AddComponent<SpriteRenderer>();
-                var item = coin.AddComponent<UpgradeCoinItem>();
-                coin.GetComponent<CircleCollider2D>().isTrigger = true;
-                item.CharacterAbilityType = CharacterAbilityTypes.WallJump;
-                item.UpgradeCoinParticle = GameScenes.Child(coin, "Particle", false);
-            });
+            // Level 2's upgrade coin, for the wall jump, stands at x 23, past the checkpoint that frees the wall jump.
+            Unlock(1);
             Boot();
-            PlayLevel(1);
+            PlayLevel(2);
             var skill = Game.SkillTutorialController;
 
             EngineLoop.SetAxis("Move", 1f);
-            Assert.True(EngineLoop.RunUntil(() => !Game.ButtonPause.gameObject.activeSelf, 2f), "picking the upgrade coin did not hide the game UI");
+            Assert.True(EngineLoop.RunUntil(() => !Game.ButtonPause.gameObject.activeSelf, 5f), "picking the upgrade coin did not hide the game UI");
             EngineLoop.SetAxis("Move", 0f);
             Assert.False(Game.TransformMobileTouchControllers.gameObject.activeSelf);
             EngineLoop.Run(1.8f);
@@ -245,25 +229,18 @@ namespace Luca.Tests
         [Fact]
         public void GhostAreaReplaysItsChainAfterTheTriggerTime_UntilTheCharacterLeaves()
         {
-            var log = new List<(string name, float time)>();
-            GhostArea area = null;
-            EngineLoop.RegisterScene("Level1", () =>
-            {
-                var level = GameScenes.BuildLevel(1);
-                var go = GameScenes.Trigger(level.gameObject, "GhostArea", new Vector2(-5f, 2f), new Vector2(6f, 4f));
-                area = go.AddComponent<GhostArea>();
-                area.TriggerDuration = 1f;
-                ChainedEvent(go, "Run", 1f);
-                ChainedEvent(go, "Jump", 0.3f);
-            });
-            void ChainedEvent(GameObject go, string name, float duration)
-            {
-                var chained = new EventHolderChainer.ChainedEvent { Event = new UnityEvent(), Duration = duration };
-                chained.Event.AddListener(() => log.Add((name, Time.time)));
-                go.GetComponent<EventHolderChainer>().Events.Add(chained);
-            }
+            // Level 3's ghost area spans x -8 to -2; its chain runs left for a second, then jumps for 0.3 s.
+            Unlock(2);
             Boot();
-            PlayLevel(1);
+            PlayLevel(3);
+            var area = GameObject.Find("GhostArea").GetComponent<GhostArea>();
+            var log = new List<(int index, float time)>();
+            var events = area.GetComponent<EventHolderChainer>().Events;
+            for (int i = 0; i < events.Count; i++)
+            {
+                var index = i;
+                events[i].Event.AddListener(() => log.Add((index, Time.time)));
+            }
             EngineLoop.Run(1.2f);
             var ghost = area.GetComponentInChildren<BaseCharacterBehaviour>(true).gameObject;
             Assert.False(ghost.activeSelf);
@@ -276,7 +253,8 @@ namespace Luca.Tests
             Assert.True(EngineLoop.RunUntil(() => ghost.activeSelf, 1.5f), "the ghost did not appear after the trigger time");
             Assert.Equal(0.6f, ghost.GetComponentInChildren<SpriteRenderer>().color.a, 0.001f);
             Assert.True(EngineLoop.RunUntil(() => log.Count == 3, 2f), "the chain was not queued again when it ran out");
-            Assert.Equal(new[] { "Run", "Jump", "Run" }, log.Select(e => e.name));
+            Assert.Equal(new[] { 0, 1, 0 }, log.Select(e => e.index));
+            Assert.True(ghost.transform.position.x < -8f, "the ghost did not run its chain");
             Assert.Equal(1f, log[1].time - log[0].time, 0.03f);
             Assert.Equal(0.3f, log[2].time - log[1].time, 0.03f);
 
@@ -290,17 +268,18 @@ namespace Luca.Tests
         [Fact]
         public void LoopGroundTurnsTheCharacterToItsSurface_LeavingItTurnsItUpright()
         {
-            EngineLoop.RegisterScene("Level1", () =>
-                GameScenes.Solid(GameScenes.BuildLevel(1).gameObject, "Loop", new Vector2(5f, 2f), new Vector2(1f, 4f), LayerMask.NameToLayer("LoopRollGround")));
+            // Level 7's loop rises 2 high left of the start, its face at x -4.5.
+            Unlock(6);
             Boot();
-            PlayLevel(1);
-            EngineLoop.SetAxis("Move", 1f);
+            PlayLevel(7);
+            EngineLoop.SetAxis("Move", -1f);
             EngineLoop.Run(2f);
             Assert.Equal(CharacterStatus.Move, Character.CurrentStatus);
             Assert.InRange(Quaternion.Angle(Character.transform.rotation, Quaternion.identity), 85f, 95f);
 
-            // Taking the loop away ends the contact.
-            GameObject.Find("Loop").SetActive(false);
+            // Jumping over its top ends the contact.
+            EngineLoop.SetAxis("Move", 1f);
+            Press("Jump");
             EngineLoop.Run(2f);
             Assert.InRange(Quaternion.Angle(Character.transform.rotation, Quaternion.identity), 0f, 2f);
         }
@@ -349,9 +328,7 @@ namespace Luca.Tests
         [Fact]
         public void StickToWallSlideSpeedAndDropRules()
         {
-            AddWall();
-            Boot();
-            PlayLevel(1);
+            PlayClimbWallLevel();
             float Fall() => Character.GetVerticalVelocity();
 
             JumpOntoWall();
@@ -383,14 +360,10 @@ namespace Luca.Tests
         [Fact]
         public void StatusFollowsItsPriority()
         {
-            EngineLoop.RegisterScene("Level1", () =>
-            {
-                var level = GameScenes.BuildLevel(1);
-                GameScenes.Solid(level.gameObject, "Crate", new Vector2(3f, 0.5f), new Vector2(1f, 1f), LayerMask.NameToLayer("Obstacle"));
-                GameScenes.Trigger(level.gameObject, "LoopGround", new Vector2(-6f, 0.5f), new Vector2(4f, 1f)).layer = LayerMask.NameToLayer("LoopRollGround");
-            });
+            // Level 7: a crate right of the start, its face at x 2.5, and a loop left of it, its face at x -4.5.
+            Unlock(6);
             Boot();
-            PlayLevel(1);
+            PlayLevel(7);
             var character = Character;
 
             EngineLoop.Run(19.5f);
@@ -429,7 +402,7 @@ namespace Luca.Tests
             Assert.Equal(CharacterStatus.Jump, character.CurrentStatus);
 
             EngineLoop.SetAxis("Move", -1f);
-            Assert.True(EngineLoop.RunUntil(() => character.transform.position.x < -5f, 5f));
+            Assert.True(EngineLoop.RunUntil(() => character.CollidableCharacter.IsOnLoopRollGround, 5f));
             Hold("Move", 0f, 1f);
             Assert.Equal(0f, character.GetHorizontalVelocity());
             Assert.Equal(CharacterStatus.Move, character.CurrentStatus);

@@ -47,6 +47,9 @@ namespace Luca.Tests
             Assert.True(EngineLoop.RunUntil(() => Assets.Scripts.Luca.Instance && Luca.WindowController.gameObject.activeSelf && !LoadingController.Instance.IsActive, 30f), "the main menu never showed");
         }
 
+        /// <summary>Opens the pins up to the level after this one, as finishing it does.</summary>
+        protected static void Unlock(int maxAchievedLevelId) => ObscuredPrefs.SetInt("MaxAchievedLevelId", maxAchievedLevelId);
+
         /// <summary>From the main menu, through the level-select page and the level's pin, until the game cycle runs.</summary>
         protected static void PlayLevel(int levelId)
         {

@@ -6,11 +6,8 @@ using Assets.Scripts.Behaviours.Characters;
 using Assets.Scripts.Behaviours.Characters.Abilities.Action;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Level;
-using Assets.Scripts.Controllers.Level.CameraZone;
 using Assets.Scripts.Controllers.Loading;
-using Assets.Scripts.Models.Game.Collidable.Barrel;
 using Assets.Scripts.Models.Game.Collidable.Obstacle.Box;
-using Assets.Scripts.Models.Level.CameraZone;
 using Assets.Scripts.Models.Level.CheckPoint;
 using Assets.Scripts.Models.Level.Coin;
 using Assets.Scripts.Models.Level.LevelPart;
@@ -22,7 +19,6 @@ using LucaDll.Helpers.Enums;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Ability = Assets.Scripts.Behaviours.Characters.LucaCharacter.CharacterAbilityTypes;
 using Object = UnityEngine.Object;
 
 namespace Luca.Tests
@@ -60,14 +56,10 @@ namespace Luca.Tests
         [Fact]
         public void LevelStartsAtCheckpointOneWithTheViewKeptBetweenTheCameraBounds()
         {
-            // The floor of the view rises to -2 at the start and falls to -10 past x 14, where the ceiling drops to 5.
-            Level1(level =>
-            {
-                level.CameraBounds.YBoundCurve = new AnimationCurve(new Keyframe(0f, -2f), new Keyframe(0.2f, -2f), new Keyframe(0.3f, -10f), new Keyframe(1f, -10f));
-                level.UpperCameraBounds.YBoundCurve = new AnimationCurve(new Keyframe(0f, 14f), new Keyframe(0.2f, 14f), new Keyframe(0.3f, 5f), new Keyframe(1f, 5f));
-            });
+            // In level 2 the floor of the view rises to -2 at the start and falls to -10 past x 14, where the ceiling drops to 5.
+            Unlock(1);
             Boot();
-            PlayLevel(1);
+            PlayLevel(2);
             var camera = Game.GameCamera.transform;
             Assert.Equal(1, Game.CurrentLevelController.CheckPointController.GetAprropriateCheckpointItem().CheckpointId);
             Assert.Equal(0f, Character.transform.position.x, 3);
@@ -85,27 +77,21 @@ namespace Luca.Tests
         [Fact]
         public void DiePointRespawnsAtTheLatestCheckpointWithCoinsAndBoxesAsThatCheckpointFoundThem()
         {
-            Level1(level =>
-            {
-                var box = GameScenes.Child(level.EnvironmentObjectsController.gameObject, "Box");
-                box.transform.position = new Vector3(15f, 8f, 0f);
-                box.AddComponent<Rigidbody2D>().gravityScale = 0f;
-                box.AddComponent<BoxCollider2D>();
-                box.AddComponent<BaseBoxObstacleItem>();
-            });
+            Unlock(2);
             Boot();
-            PlayLevel(1);
+            PlayLevel(3);
             var box = Object.FindObjectOfType<BaseBoxObstacleItem>().transform;
-            box.position = new Vector3(16f, 8f, 0f);
             EngineLoop.SetAxis("Move", 1f);
             Assert.True(RunTo(13f));
             Assert.Equal("5/150", Game.CoinAmountText.text);
             Assert.False(Coin(1).GetComponent<Collider2D>().enabled);
             Assert.Equal(0.4f, Coin(1).SpriteRendererCoin.color.a, 3);
 
+            // Past checkpoint 2 the character pushes level 3's box, standing at x 23, on toward the die point.
             Assert.True(RunTo(27f));
+            Assert.Equal(CharacterStatus.Pushing, Character.CurrentStatus);
+            Assert.True(box.position.x > 27.9f);
             Assert.Equal("7/150", Game.CoinAmountText.text);
-            box.position = new Vector3(40f, 8f, 0f);
             DieAndRespawn(CharacterDeath.None);
 
             Assert.Equal(20f, Character.transform.position.x, 1);
@@ -113,21 +99,16 @@ namespace Luca.Tests
             Assert.True(Coin(6).IsActive && Coin(7).GetComponent<Collider2D>().enabled);
             Assert.Equal(1f, Coin(7).SpriteRendererCoin.color.a, 3);
             Assert.False(Coin(5).IsActive);
-            Assert.Equal(16f, box.position.x, 3);
+            Assert.Equal(new Vector3(23f, 0.5f, 0f), box.position);
         }
 
         [Fact]
         public void ACameraZoneZoomsAndShiftsTheViewWhileTheCharacterStaysInIt()
         {
-            Level1(level =>
-            {
-                var zones = GameScenes.Add<CameraZoneController>(level.gameObject, "CameraZones");
-                var zone = GameScenes.Trigger(zones.gameObject, "Zone", new Vector2(10f, 5f), new Vector2(4f, 10f)).AddComponent<CameraZone>();
-                zone.ZoomLevel = 8f;
-                zone.Offset = new Vector2(0f, 5f);
-            });
+            // Level 3's zone spans x 8 to 12: zoom 8, the view 5 higher.
+            Unlock(2);
             Boot();
-            PlayLevel(1);
+            PlayLevel(3);
             var camera = Game.GameCamera;
             var size = camera.orthographicSize;
 
@@ -204,24 +185,12 @@ namespace Luca.Tests
         [Fact]
         public void BarrelRollingIntoTheCharacterKillsItAndItRespawnsAtTheLatestCheckpoint()
         {
-            Level1(level =>
-            {
-                var spawn = GameScenes.Add<BarrelSpawn>(level.gameObject, "BarrelSpawn");
-                spawn.transform.position = new Vector3(14f, 0.5f, 0f);
-                spawn.Container = spawn.transform;
-                spawn.Rate = 0.5f;
-                spawn.BarrelPrefab = EngineLoop.Prefab("Barrel");
-                spawn.BarrelPrefab.AddComponent<Rigidbody2D>();
-                spawn.BarrelPrefab.AddComponent<CircleCollider2D>();
-                var barrel = spawn.BarrelPrefab.AddComponent<Barrel>();
-                barrel.Speed = 4f;
-                barrel.Acceleration = 20f;
-                barrel.Lifetime = 2f;
-            });
+            // Level 5's barrels leave x 14 every half second.
             var diedAt = float.NaN;
             GameController.CharacterDeathStarted += (character, death) => diedAt = character.transform.position.x;
+            Unlock(4);
             Boot();
-            PlayLevel(1);
+            PlayLevel(5);
             EngineLoop.SetAxis("Move", 1f);
             DieAndRespawn(CharacterDeath.Barrel);
             Assert.InRange(diedAt, 2f, 13f);
@@ -287,17 +256,19 @@ namespace Luca.Tests
         [Fact]
         public void ReachingACheckpointWithoutTheLockOfTheLastOneNotifiesTheUnlock()
         {
-            Level1(level => level.CheckPointController.GetComponentsInChildren<CheckPointItem>().Single(c => c.CheckpointId == 1).AbilityLockFlags = 1 << (int)Ability.SuperSpeed);
+            // Level 2's first checkpoint locks the double jump and the wall jump; the second locks nothing.
+            Unlock(1);
             Boot();
-            PlayLevel(1);
+            PlayLevel(2);
             var notification = Luca.GetComponentInChildren<PopupNotificationController>(true).gameObject;
-            Assert.False(Character.GetComponent<SuperSpeedAbility>().enabled);
+            Assert.False(Character.GetComponent<WallJumpAbility>().enabled);
             Assert.False(notification.activeSelf);
             EngineLoop.SetAxis("Move", 1f);
             Assert.True(RunTo(21f));
-            Assert.True(Character.GetComponent<SuperSpeedAbility>().enabled);
+            Assert.True(Character.GetComponent<WallJumpAbility>().enabled);
+            Assert.True(Character.GetComponent<JumpAbility>().CanDoubleJump);
             Assert.True(notification.activeSelf);
-            Assert.Equal("SuperSpeed Unlocked!", notification.GetComponentInChildren<Text>().text);
+            Assert.Equal("WallJump Unlocked!", notification.GetComponentInChildren<Text>().text);
         }
 
         [Fact]
@@ -341,10 +312,9 @@ namespace Luca.Tests
         [Fact]
         public void CheckpointLockBitsLockTheirAbilities_DoubleJumpOnlyLosesTheSecondJump()
         {
-            Level1(level => level.CheckPointController.GetComponentsInChildren<CheckPointItem>().Single(c => c.CheckpointId == 1).AbilityLockFlags =
-                1 << (int)Ability.DoubleJump | 1 << (int)Ability.WallJump);
+            Unlock(1);
             Boot();
-            PlayLevel(1);
+            PlayLevel(2);
             var jump = Character.GetComponent<JumpAbility>();
             Assert.True(jump.enabled);
             Assert.False(jump.CanDoubleJump);
@@ -362,18 +332,10 @@ namespace Luca.Tests
         [Fact]
         public void EnteringALevelPartKeepsItAndItsNeighboursContentsOn()
         {
-            Level1(level =>
-            {
-                foreach (var part in level.LevelPartController.GetComponentsInChildren<LevelPartItem>(true)) Object.DestroyImmediate(part.gameObject);
-                for (int id = 1; id <= 4; id++)
-                {
-                    var part = GameScenes.Trigger(level.LevelPartController.gameObject, $"Part{id}", new Vector2(id * 6f - 7f, 5f), new Vector2(6f, 12f)).AddComponent<LevelPartItem>();
-                    part.LevelPartId = id;
-                    part.TransformParticles = GameScenes.Child(part.gameObject, "Particles").transform;
-                }
-            });
+            // Level 3's four parts are 6 wide, from x -4 to 20.
+            Unlock(2);
             Boot();
-            PlayLevel(1);
+            PlayLevel(3);
             var parts = Game.CurrentLevelController.LevelPartController.GetComponentsInChildren<LevelPartItem>().OrderBy(p => p.LevelPartId).ToArray();
             bool[] On() => parts.Select(p => p.TransformParticles.gameObject.activeSelf).ToArray();
             Assert.Equal(new[] { true, true, false, false }, On());

@@ -7,7 +7,6 @@ using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.Settings;
 using Assets.Scripts.Controllers.Loading;
 using Assets.Scripts.Controllers.Spine;
-using Assets.Scripts.Helpers.Visual.Tint;
 using Assets.Scripts.Models.Spine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Example;
@@ -29,8 +28,6 @@ namespace Luca.Tests
         private static AudioSource Music(MusicAudioSourceTypes type) => AudioController.Instance.MusicAudioSources[type];
 
         private static PlayVideoArgs Clip(VideoClip clip) => new PlayVideoArgs { VideoArgs = new VideoClipArgs(clip), AudioArgs = new AudioSourceArgs() };
-
-        private static void Unlock(int maxAchievedLevelId) => ObscuredPrefs.SetInt("MaxAchievedLevelId", maxAchievedLevelId);
 
         private static void LeaveLevel()
         {
@@ -261,20 +258,30 @@ namespace Luca.Tests
         }
 
         [Fact]
-        public void SpineTintColoursItsNamedAndMatchingSlots()
+        public void TintedObjectsTakeTheirPaletteColour_SpineTintColoursOnlyItsNamedAndMatchingSlots()
         {
-            var rig = new GameObject("Rig");
-            var animator = rig.AddComponent<SkeletonAnimator>();
-            animator.skeletonDataAsset = EngineLoop.CreateSkeletonData("Rig", new Dictionary<string, float>(), "Head", "ArmLeft", "ArmRight", "Body");
-            var tint = rig.AddComponent<SpineTintObject>();
-            tint.Skeleton = animator;
-            tint.Slots = new[] { "Head", "Missing" };
-            tint.ContainsCheckedSlots = new[] { "Arm" };
-            EngineLoop.Step();
+            // Level 2's flower bed and its villager's head and arms take the second colour of the level's palette.
+            Unlock(1);
+            Boot();
+            PlayLevel(2);
+            var second = Game.CurrentLevelController.Tints[1];
+            Assert.Equal(second, GameObject.Find("Flowers").GetComponent<SpriteRenderer>().color);
+            var villager = GameObject.Find("Villager").GetComponent<SkeletonAnimator>().skeleton;
+            Assert.Equal(new[] { second.r, second.r, second.r, 1f }, villager.slots.Select(s => s.R));
+            Assert.Equal(second.b, villager.FindSlot("ArmRight").B);
+        }
 
-            TintManager.Instance.SetTint(new[] { new Color(0.2f, 0.4f, 0.6f, 1f) });
-            Assert.Equal(new[] { 0.2f, 0.2f, 0.2f, 1f }, animator.skeleton.slots.Select(s => s.R));
-            Assert.Equal(0.6f, animator.skeleton.FindSlot("ArmRight").B);
+        [Fact]
+        public void Level2VoiceTriggerCallsTheTrainStationWhenTheCharacterRunsThroughIt()
+        {
+            Unlock(1);
+            Boot();
+            PlayLevel(2);
+            var voice = AudioController.Instance.EffectAudioSources[EffectAudioSourceTypes.GeneralInGame];
+            EngineLoop.SetAxis("Move", 1f);
+            Assert.True(EngineLoop.RunUntil(() => voice.isPlaying, 3f), "the voice trigger did not call");
+            Assert.Equal("TrainStation", voice.clip.name);
+            Assert.InRange(Character.transform.position.x, 7f, 8.5f);
         }
     }
 }

@@ -137,6 +137,19 @@ namespace Luca.Tests
             EngineLoop.Run(2f);
             Assert.Equal(new[] { "B" }, started);
             Assert.False(Video.VideoPlayerCanvas.gameObject.activeSelf);
+
+            // A looping video plays on past its loop point while the next waits; the player prepared again reports one start.
+            started.Clear();
+            var loop = Clip(a);
+            loop.VideoArgs.IsLoop = true;
+            Video.PlayFromQueue(loop);
+            Video.PlayFromQueue(Clip(b));
+            EngineLoop.Run(2.5f);
+            Assert.Same(a, Playing);
+            Video.CreaVideoPlayer.PrepareVideoPlayer(Clip(c).VideoArgs, loop.AudioArgs);
+            EngineLoop.Run(0.5f);
+            Assert.Same(c, Playing);
+            Assert.Equal(new[] { "A", "C" }, started);
         }
 
         [Fact]
@@ -174,6 +187,8 @@ namespace Luca.Tests
             EngineLoop.Run(2.5f);
             Assert.False(Music(MusicAudioSourceTypes.InGameBackAmbiance).isPlaying);
             Assert.False(Music(MusicAudioSourceTypes.InGameFrontAmbiance).isPlaying);
+            Assert.True(Character.GetComponent<AudioListener>().enabled);
+            Assert.False(LucaAudioController.Instance.GeneralAudioListener.enabled);
 
             // Raised in the menu, the music asked for while it was off plays.
             LeaveLevel();

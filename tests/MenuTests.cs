@@ -191,6 +191,7 @@ namespace Luca.Tests
             GameScenes.Click("RequirementButton");
             Assert.True(popup.gameObject.activeSelf);
             Assert.Equal(string.Format(ScriptLocalization.Game_CoinAmount_Requirement, 300), popup.TextRequireCoinText.text);
+            Assert.Equal("300", popup.TextRequireCoinAmountText.text);
             CloseBoard(popup.BoardController);
             EngineLoop.Run(1f);
             Assert.False(popup.gameObject.activeSelf);
@@ -199,6 +200,11 @@ namespace Luca.Tests
             EngineLoop.Run(1.5f);
             Assert.Equal(EpisodeTypes.DesertEpisode, Luca.MainMenuController.CurrentEpisodeType);
             Assert.Equal("150/350", indicator.CoinText.text);
+            GameScenes.Click("RequirementButton");
+            Assert.Equal(string.Format(ScriptLocalization.Game_CoinAmount_Requirement, 350), popup.TextRequireCoinText.text);
+            Assert.Equal("350", popup.TextRequireCoinAmountText.text);
+            CloseBoard(popup.BoardController);
+            EngineLoop.Run(1f);
 
             Luca.UserData.SetLevelCoinAmount(4, 50);
             Swipe(new Vector2(800f, 500f), new Vector2(1200f, 500f));

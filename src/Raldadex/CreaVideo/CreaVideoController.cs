@@ -51,8 +51,10 @@ namespace Assets.Raldadex.CreaVideo
     private void ResetVariables()
     {
       _currentPlayingVideo = null;
-      // Re-enabling drops any queued requests.
+      // Re-enabling drops any queued requests and any run left in progress, with its handlers.
       _playVideoQueue = new Queue<PlayVideoArgs>();
+      _playVideoInProgress = false;
+      UnregisterEvents();
     }
 
     private void SetUIObjectsVisibility(bool isVisible)

@@ -58,6 +58,9 @@ namespace Assets.Raldadex.CreaVideo
       // Resetting first stops any previous video before its settings are overwritten.
       ResetVariables();
 
+      // A looping or still-preparing video keeps its handlers, so they are removed before they
+      // are added again.
+      UnregisterEvents();
       RegisterEvents();
       _playImmediateWhenReady = videoArgs.PlayImmediateWhenReady;
       _isLoop = videoArgs.IsLoop;
@@ -209,15 +212,15 @@ namespace Assets.Raldadex.CreaVideo
     {
       if (source != _videoPlayer) return;
 
-      // A looping video keeps its handlers and keeps playing. A single-play video is torn down
-      // before listeners are told.
+      // A looping video keeps its handlers and keeps playing, so listeners are told it has not
+      // stopped. A single-play video is torn down (which clears _isLoop) before listeners are told.
       if (!_isLoop)
       {
         UnregisterEvents();
         ResetVariables();
       }
 
-      FireVideoPlayerLoopPointReached(true);
+      FireVideoPlayerLoopPointReached(!_isLoop);
     }
 
     private void FireVideoPlayerPrepareCompleted()

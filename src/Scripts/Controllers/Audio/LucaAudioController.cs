@@ -65,21 +65,22 @@ namespace Assets.Scripts.Controllers.Audio
 		}
 
 		/// <summary>
-		/// Nothing below runs when music is off or quiet, including the listener switch and the
-		/// deep effects for level 8 and above.
+		/// The ambiances are asked for only when music is on and loud enough; the listener switch
+		/// and the deep effects for level 8 and above do not depend on music.
 		/// </summary>
 		public void GameControllerOnLevelLoaded(int levelId)
 		{
-			if (AudioController.GetMusicStatus() != MusicStatus.On ||
-			    AudioController.GetVoiceVolume(VoiceTypes.Music) <= 0.1f) return;
-
 			// Only one listener should be enabled at a time; this hands hearing over to the
 			// character for the level.
 			GeneralAudioListener.enabled = false;
 			CharacterAudioListener.enabled = true;
-			
-			PlayInGameBackAmbianceMusic(levelId, isLoop: true, isFade: true, fadeTime: 2f, volume: 1f, delay: 0);
-			PlayInGameFrontAmbianceMusic(levelId, isLoop: false, isFade: true, fadeTime: 2f, volume: 1f, delay: 0);
+
+			if (AudioController.GetMusicStatus() == MusicStatus.On &&
+			    AudioController.GetVoiceVolume(VoiceTypes.Music) > 0.1f)
+			{
+				PlayInGameBackAmbianceMusic(levelId, isLoop: true, isFade: true, fadeTime: 2f, volume: 1f, delay: 0);
+				PlayInGameFrontAmbianceMusic(levelId, isLoop: false, isFade: true, fadeTime: 2f, volume: 1f, delay: 0);
+			}
 
 			// PlayFranceDeepEffects only acts on 10 and 12, so 8, 9 and 11 pass this test and then
 			// do nothing there.
@@ -324,8 +325,8 @@ namespace Assets.Scripts.Controllers.Audio
 				}
 			});
 
-			// Stops at once as well, even when a fade was requested.
-			AudioController.MusicAudioSources[MusicAudioSourceTypes.InGameFrontAmbiance].Stop();
+			// A fade stops the source when it ends; otherwise it stops at once.
+			if (!isFade) AudioController.MusicAudioSources[MusicAudioSourceTypes.InGameFrontAmbiance].Stop();
 		}
 
 		public void PlayInGameBackAmbianceMusic(int levelId, bool isLoop = false, bool isFade = false, float fadeTime = 1f, float volume = 1f, ulong delay = 0)
@@ -377,7 +378,7 @@ namespace Assets.Scripts.Controllers.Audio
 				}
 			});
 
-			AudioController.MusicAudioSources[MusicAudioSourceTypes.InGameBackAmbiance].Stop();
+			if (!isFade) AudioController.MusicAudioSources[MusicAudioSourceTypes.InGameBackAmbiance].Stop();
 		}
 
 		public void PlayFirstJumpAudio()
@@ -400,7 +401,7 @@ namespace Assets.Scripts.Controllers.Audio
 		public void PlayDoubleJumpAudio()
 		{
 			// Count 1 to 3 gives a random DoubleJump1..5 clip, later counts the plain clip; at 6
-			// the count becomes 0, so the next cycle has four varied jumps instead of three.
+			// the count goes back to 1, so every cycle has three varied jumps.
 			if (_jumpEffectCount <= 3)
 			{
 				var rand = UnityEngine.Random.Range(1, 6);
@@ -420,7 +421,7 @@ namespace Assets.Scripts.Controllers.Audio
 				_jumpEffectCount += 1;
 				if (_jumpEffectCount >= 6)
 				{
-					_jumpEffectCount = 0;
+					_jumpEffectCount = 1;
 				}
 			}
 		}

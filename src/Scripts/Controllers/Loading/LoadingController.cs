@@ -62,6 +62,7 @@ namespace Assets.Scripts.Controllers.Loading
             CurrentLoadingType = loadingType;
             IsActive = true;
             gameObject.SetActive(true);
+            FireLoadingScreenOpened(CurrentLoadingType);
         }
 
         /// <summary>

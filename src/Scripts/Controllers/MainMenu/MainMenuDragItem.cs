@@ -15,7 +15,13 @@ namespace Assets.Scripts.Controllers.MainMenu
         /// The threshold is 15% of screen height and is used for both axes, e.g. 1080 px high gives
         /// 162 px.
         /// </summary>
-        private float dragDistance = Screen.height * 15 / 100;
+        private float dragDistance;
+
+        private void Awake()
+        {
+            // Screen may not be read in a field initializer, so the threshold is taken here.
+            dragDistance = Screen.height * 15 / 100;
+        }
         
         public void OnDrag(PointerEventData eventData)
         {

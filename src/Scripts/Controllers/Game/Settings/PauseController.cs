@@ -161,6 +161,8 @@ namespace Assets.Scripts.Controllers.Game.Settings
 
             LucaAudioController.Instance.PlayGeneralButtonClickEffect();
             _shown = false;
+            // Unpaused first, as for the main menu, so the exit animation runs and completes.
+            GameController.IsGamePaused = false;
             _luca.CommonUIController.PauseController.Hide(() =>
             {
                 _luca.GameController.ResumeGame();
@@ -177,6 +179,7 @@ namespace Assets.Scripts.Controllers.Game.Settings
 
             // Clearing _shown makes further taps do nothing until the panel is shown again.
             _shown = false;
+            GameController.IsGamePaused = false;
             _luca.CommonUIController.PauseController
                 .Hide(() =>
                 {

@@ -23,13 +23,6 @@ namespace Assets.Scripts.Controllers.UI.Popup.CoinPopup
         private void Awake()
         {
             _luca = Luca.Instance;
-
-            // The text is built once in Awake from the episode current at that time, so a later
-            // episode change does not update it.
-            TextRequireCoinText.text = string.Format(ScriptLocalization.Game_CoinAmount_Requirement, LucaConstants.TotalCoinAmountToPassEpisodeDict[_luca.MainMenuController.CurrentEpisodeType]);
-            // The amount text always uses the desert episode's requirement, whatever the current
-            // episode.
-            TextRequireCoinAmountText.text = LucaConstants.TotalCoinAmountToPassEpisodeDict[LucaDll.Helpers.Enums.EpisodeTypes.DesertEpisode].ToString();
         }
 
         /// <summary>
@@ -66,6 +59,10 @@ namespace Assets.Scripts.Controllers.UI.Popup.CoinPopup
 
             gameObject.SetActive(true);
             _isActive = true;
+
+            // The texts are built on each show from the episode current then.
+            TextRequireCoinText.text = string.Format(ScriptLocalization.Game_CoinAmount_Requirement, LucaConstants.TotalCoinAmountToPassEpisodeDict[_luca.MainMenuController.CurrentEpisodeType]);
+            TextRequireCoinAmountText.text = LucaConstants.TotalCoinAmountToPassEpisodeDict[_luca.MainMenuController.CurrentEpisodeType].ToString();
 
             BoardController.Show(true);
         }

@@ -72,13 +72,18 @@ public class ExperimentalStuff : MonoBehaviour
 
                 characterCamera = GameObject.Find("GameCamera").GetComponent<Camera>();
 
-                prevPos = transform.position;
+                prevPos = luca.transform.position;
 
                 if(meshRendererDisable.Length >= 1)
                 {
                     for (int i = 0; i < meshRendererDisable.Length; i++)
                     {
-                        meshRendererDisable[i].GetComponent<MeshRenderer>().enabled = false;
+                        // Skips the same entries as Start: null slots and objects without a
+                        // MeshRenderer.
+                        if ((meshRendererDisable[i] != null) && ((bool)meshRendererDisable[i].GetComponent<MeshRenderer>() == true))
+                        {
+                            meshRendererDisable[i].GetComponent<MeshRenderer>().enabled = false;
+                        }
                     }
                 }
 

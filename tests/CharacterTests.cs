@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Behaviours.Characters;
 using Assets.Scripts.Behaviours.Characters.Abilities.Views;
+using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.UI.Common.Board;
 using Assets.Scripts.Controllers.UI.Tutorial;
@@ -125,6 +126,14 @@ namespace Luca.Tests
             Assert.Equal(CharacterStatus.Stand, Character.CurrentStatus);
             Assert.True(SuperSpeedButtonShown, "the super speed button did not come back once the character stood still");
             Assert.Equal(0f, fill.color.a, 2);
+
+            // A press inside the 0.2 s cooldown after a dash starts neither a charge nor its sound.
+            var chargeVoice = AudioController.Instance.EffectAudioSources[EffectAudioSourceTypes.GeneralLuca2];
+            Press("SuperSpeed");
+            Assert.False(chargeVoice.isPlaying);
+            EngineLoop.SetButton("SuperSpeed", true);
+            EngineLoop.Step();
+            Assert.False(chargeVoice.isPlaying, "the charge sound played with no charge");
         }
 
         [Fact]

@@ -69,7 +69,8 @@ namespace Assets.Scripts.Behaviours.Characters
                 newValue = _maxValue;
             }
 
-            _baseBarCoroutine = CoroutineController.StartChildCoroutine(DoSliderOperations(newValue));
+            if (_coroutineInProgress) _targetValue = newValue;
+            else _baseBarCoroutine = CoroutineController.StartChildCoroutine(DoSliderOperations(newValue));
         }
 
         public void DecreaseValue(float value)
@@ -82,7 +83,8 @@ namespace Assets.Scripts.Behaviours.Characters
                 newValue = 0;
             }
 
-            _baseBarCoroutine = CoroutineController.StartChildCoroutine(DoSliderOperations(newValue));
+            if (_coroutineInProgress) _targetValue = newValue;
+            else _baseBarCoroutine = CoroutineController.StartChildCoroutine(DoSliderOperations(newValue));
         }
 
         public void SetValue(float value)
@@ -91,15 +93,16 @@ namespace Assets.Scripts.Behaviours.Characters
 
             var newValue = Mathf.Clamp(value, 0, _maxValue);
 
-            _baseBarCoroutine = CoroutineController.StartChildCoroutine(DoSliderOperations(newValue));
+            if (_coroutineInProgress) _targetValue = newValue;
+            else _baseBarCoroutine = CoroutineController.StartChildCoroutine(DoSliderOperations(newValue));
         }
 
         private IEnumerator DoSliderOperations(float newValue)
         {
             _targetValue = newValue;
 
-            // Only one animation runs at a time. Later calls just retarget it, and their stored
-            // handle points at a routine that has already ended.
+            // Only one animation runs at a time. Later calls just retarget it and keep its handle,
+            // so HideBar stops the running one.
             if (_coroutineInProgress) yield break;
 
             _coroutineInProgress = true;

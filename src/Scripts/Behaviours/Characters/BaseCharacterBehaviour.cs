@@ -698,9 +698,8 @@ namespace Assets.Scripts.Behaviours.Characters
 
         public void ApplyRelativeHorizontalForce(float horizontalForce, ForceMode2D forceMode)
         {
-            // AddRelativeForce already works in local space, so passing transform.right rotates
-            // the direction a second time.
-            _rigidbody2D.AddRelativeForce(transform.right * horizontalForce, forceMode);
+            // AddRelativeForce already works in local space, so the local right is given.
+            _rigidbody2D.AddRelativeForce(Vector2.right * horizontalForce, forceMode);
         }
 
         public void ApplyRelativeVerticalForce(float verticalForce, ForceMode2D forceMode)

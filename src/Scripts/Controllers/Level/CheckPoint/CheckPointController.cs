@@ -83,9 +83,9 @@ namespace Assets.Scripts.Controllers.Level.CheckPoint
 
         public CheckPointItem NextCheckpoint()
         {
-            // Treats CheckpointId + 1 as a list index. This assumes items register in id order,
-            // starting at 0.
-            var i = _latestCheckpointItem.CheckpointId + 1;
+            // Ids start at 1, so the next id, CheckpointId + 1, sits at list index CheckpointId.
+            // This assumes items register in id order.
+            var i = _latestCheckpointItem.CheckpointId;
 
             return i < _checkPointItems.Count ? _checkPointItems[i] : null;
         }

@@ -51,16 +51,16 @@ namespace Assets.Scripts.Behaviours.Characters.Abilities.Action
 
             if (!ControlLock && _playerInput.GetButtonDown("SuperSpeed") && !_onCharging && CanPerform)
             {
-                // A 0.2s cooldown after the last dash or cancel. The charge sound still plays when
-                // the cooldown blocks charging.
+                // A 0.2s cooldown after the last dash or cancel. The charge sound plays only when
+                // charging starts.
                 if (Time.time - _lastSpeedTime >= 0.2f)
                 {
                     _lastChargingTime = Time.time;
                     _onCharging = true;
                     StartCharging();
                     SetRelatedPhysics(false);
+                    LucaAudioController.Instance.PlayLucaSuperSpeedChargeEffect();
                 }
-                LucaAudioController.Instance.PlayLucaSuperSpeedChargeEffect();
             }
 
             if (_onCharging)
@@ -77,13 +77,15 @@ namespace Assets.Scripts.Behaviours.Characters.Abilities.Action
                 
                 _totalPassedTime = Time.time - _lastChargingTime;
 
-                // Any horizontal movement during charging cancels it without a dash and without
-                // stopping the charge sound.
+                // Any horizontal movement during charging cancels it without a dash, ending the
+                // charge and its sound.
                 if (Mathf.Abs(_baseCharacterBehaviour.GetHorizontalVelocity()) > Mathf.Epsilon)
                 {
                     _lastSpeedTime = Time.time;
                     _onCharging = false;
+                    _baseCharacterBehaviour.IsCharging = false;
                     SetRelatedPhysics(true);
+                    LucaAudioController.Instance.StopLucaSuperSpeedChargeEffect();
                 }
                 else if (!ControlLock && _playerInput.GetButtonUp("SuperSpeed"))
                 {

@@ -16,9 +16,7 @@ namespace Assets.Scripts.Models.Game.Collidable.Barrel
         {
             if (GameController.IsGamePaused) return;
 
-            // This uses fixedDeltaTime inside Update, so the spawn rate follows frame count rather
-            // than real time.
-            _timer += Time.fixedDeltaTime;
+            _timer += Time.deltaTime;
 
             if (_timer <= Rate) return;
 

@@ -61,8 +61,9 @@ namespace Assets.Scripts.Controllers.UI.Popup.CoinPopup
             _isActive = true;
 
             // The texts are built on each show from the episode current then.
-            TextRequireCoinText.text = string.Format(ScriptLocalization.Game_CoinAmount_Requirement, LucaConstants.TotalCoinAmountToPassEpisodeDict[_luca.MainMenuController.CurrentEpisodeType]);
-            TextRequireCoinAmountText.text = LucaConstants.TotalCoinAmountToPassEpisodeDict[_luca.MainMenuController.CurrentEpisodeType].ToString();
+            var requiredCoinAmount = LucaConstants.TotalCoinAmountToPassEpisodeDict[_luca.MainMenuController.CurrentEpisodeType];
+            TextRequireCoinText.text = string.Format(ScriptLocalization.Game_CoinAmount_Requirement, requiredCoinAmount);
+            TextRequireCoinAmountText.text = requiredCoinAmount.ToString();
 
             BoardController.Show(true);
         }
